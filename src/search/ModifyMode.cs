@@ -1,0 +1,362 @@
+using System;
+using System.Collections;
+using no.fast.util;
+
+namespace no.fast.ds.search
+{
+	/// <summary>
+	/// Base of the six navigation modes. Each subclass turns a navigator attribute and value into a
+	/// FilterTerm with a sign (include or exclude) and, for the below/above modes, an open-ended
+	/// range.
+	/// </summary>
+	public abstract class ModifyMode
+	{
+		private const string SEP = ":";
+		private const string INTSEP = ";";
+		
+		private static System.Collections.Hashtable MODES;
+		
+		private static ModifyMode[] PRIVATE_VALUES;
+		
+		/// <summary>
+		/// Matches only the provided value (inclusive) or range
+		/// <p/>
+		///  * If range then:
+		/// <br/> - Any overlap (inclusive) matches
+		/// </summary>
+		public static ModifyMode INCLUDE;
+		
+		/// <summary>
+		/// Matches values equals or below (inclusive)
+		/// <p/>
+		///  * Not valid for range modifiers
+		/// </summary>
+		public static ModifyMode INCLUDE_BELOW;
+		
+		/// <summary>
+		/// Matches values equals or above (inclusive)
+		/// <p/>
+		///  * Not valid for range modifers
+		/// </summary>
+		public static ModifyMode INCLUDE_ABOVE;
+		
+		/// <summary>
+		/// Not the provided value (exclusive) or range
+		/// <p/>
+		///  * If range then:
+		/// <br/> - Any overlap (exclusive) does not match: any part of the value in the range will not match
+		/// </summary>
+		public static ModifyMode EXCLUDE;
+		
+		/// <summary>
+		/// Only matches values below the given (exclusive)
+		/// <p/>
+		///  * Not valid for range modifiers
+		/// </summary>
+		public static ModifyMode EXCLUDE_BELOW;
+		
+		/// <summary>
+		/// Only matches values above the given (exclusive)
+		/// <p/>
+		///  * Not valid for range modifiers
+		/// </summary>
+		public static ModifyMode EXCLUDE_ABOVE;
+		
+		public static System.Collections.ArrayList VALUES;
+		
+		/// <summary>Maps a mode to its negation, this is usefull for undo operations. </summary>
+		private static System.Collections.Hashtable INCLNEGS;
+		
+		private static int nextOrdinal;
+		private int ordinal;
+		private System.String name;
+		private bool requiresRange;
+		
+		/// <summary>
+		/// Runs from every constructor; the one-argument constructor runs it twice, so INCLUDE and
+		/// EXCLUDE advance nextOrdinal by two and keep the second number.
+		/// </summary>
+		private void  InitBlock()
+		{
+			VALUES = new System.Collections.ArrayList(PRIVATE_VALUES.Length);
+			for (System.Collections.IEnumerator i = new System.Collections.ArrayList(PRIVATE_VALUES).GetEnumerator(); i.MoveNext(); VALUES.Add(((ModifyMode) i.Current)))
+				;
+			
+			ordinal = nextOrdinal++;
+		}
+		
+		static ModifyMode()
+		{
+			MODES = new System.Collections.Hashtable();
+			// This array is built while all six mode fields are still null, so PRIVATE_VALUES and
+			// the VALUES copy made in InitBlock hold only nulls; ReadResolve therefore returns
+			// null.
+			PRIVATE_VALUES = new ModifyMode[]{INCLUDE, INCLUDE_BELOW, INCLUDE_ABOVE, EXCLUDE, EXCLUDE_BELOW, EXCLUDE_ABOVE};
+			INCLUDE = new ModifyMode0("INCLUDE");
+			INCLUDE_BELOW = new ModifyMode1("INCLUDE_BELOW", true);
+			INCLUDE_ABOVE = new ModifyMode2("INCLUDE_ABOVE", true);
+			EXCLUDE = new ModifyMode3("EXCLUDE");
+			EXCLUDE_BELOW = new ModifyMode4("EXCLUDE_BELOW", true);
+			EXCLUDE_ABOVE = new ModifyMode5("EXCLUDE_ABOVE", true);
+			INCLNEGS = new System.Collections.Hashtable();
+			// This runs after the six constructors have already advanced nextOrdinal, so the
+			// counter restarts at zero for any later instance.
+			nextOrdinal = 0;
+			
+			/* INIT */
+			INCLNEGS.Add(INCLUDE, EXCLUDE);
+			// INCLUDE and EXCLUDE are negations of each other, while the below/above modes map to
+			// their mirror with the same sign, e.g. INCLUDE_ABOVE maps to INCLUDE_BELOW.
+			INCLNEGS.Add(INCLUDE_ABOVE, INCLUDE_BELOW);
+			INCLNEGS.Add(INCLUDE_BELOW, INCLUDE_ABOVE);
+			INCLNEGS.Add(EXCLUDE, INCLUDE);
+			INCLNEGS.Add(EXCLUDE_ABOVE, EXCLUDE_BELOW);
+			INCLNEGS.Add(EXCLUDE_BELOW, EXCLUDE_ABOVE);
+		}
+		
+		protected class ModifyMode0:ModifyMode
+		{
+			public ModifyMode0(System.String Param1):base(Param1)
+			{
+			}
+			
+			public override FilterTerm FilterTerm(System.String navName, System.String val)
+			{
+				return ModifyMode.valueTerm(true, navName, val);
+			}
+			
+			internal override bool IsExclude()
+			{
+				return false;
+			}
+		}
+		
+		protected class ModifyMode1:ModifyMode
+		{
+			private ModifyMode enclosingInstance;
+			private void  InitBlock(ModifyMode enclosingInstance)
+			{
+				this.enclosingInstance = enclosingInstance;
+			}
+			public ModifyMode Enclosing_Instance
+			{
+				get
+				{
+					return enclosingInstance;
+				}
+				
+			}
+			public ModifyMode1(System.String Param1, bool Param2):base(Param1, Param2)
+			{
+			}
+			
+			public override FilterTerm FilterTerm(System.String navName, System.String val)
+			{
+				// Position 1 keeps the range end, so "[10;20]" becomes the term "[;20]", meaning
+				// the value or below.
+				return ModifyMode.genericTerm(true, navName, val, 1);
+			}
+			
+			internal override bool IsExclude()
+			{
+				return false;
+			}
+		}
+		
+		protected class ModifyMode2:ModifyMode
+		{
+			public ModifyMode2(System.String Param1, bool Param2):base(Param1, Param2)
+			{
+			}
+			
+			public override FilterTerm FilterTerm(System.String navName, System.String val)
+			{
+				// Position 0 keeps the range start, so "[10;20]" becomes "[10;]", meaning the
+				// value or above.
+				return ModifyMode.genericTerm(true, navName, val, 0);
+			}
+			
+			internal override bool IsExclude()
+			{
+				return false;
+			}
+		}
+		
+		protected class ModifyMode3:ModifyMode
+		{
+			public ModifyMode3(System.String Param1):base(Param1)
+			{
+			}
+			
+			public override FilterTerm FilterTerm(System.String navName, System.String val)
+			{
+				return ModifyMode.valueTerm(false, navName, val);
+			}
+			
+			internal override bool IsExclude()
+			{
+				return true;
+			}
+		}
+		
+		protected class ModifyMode4:ModifyMode
+		{
+			public ModifyMode4(System.String Param1, bool Param2):base(Param1, Param2)
+			{
+			}
+			
+			public override FilterTerm FilterTerm(System.String navName, System.String val)
+			{
+				return ModifyMode.genericTerm(false, navName, val, 1);
+			}
+			
+			internal override bool IsExclude()
+			{
+				return true;
+			}
+		}
+		
+		protected class ModifyMode5:ModifyMode
+		{
+			public ModifyMode5(System.String Param1, bool Param2):base(Param1, Param2)
+			{
+			}
+			
+			public override FilterTerm FilterTerm(System.String navName, System.String val)
+			{
+				return ModifyMode.genericTerm(false, navName, val, 0);
+			}
+			
+			internal override bool IsExclude()
+			{
+				return true;
+			}
+		}
+		virtual public System.String Name
+		{
+			get
+			{
+				return name;
+			}
+			
+		}
+		
+		/// <summary> Is this any kind of include mode? </summary>
+		
+		internal bool IsInclude()
+		{
+			return !IsExclude();
+		}
+		
+		/// <summary> Is this any kind of exclude mode? </summary>
+		internal abstract bool IsExclude();
+		
+		/// <summary>
+		/// Returns a FilterTerm defining a condition on the navigator based on the given value and with
+		/// the given mode.
+		/// </summary>
+		public abstract FilterTerm FilterTerm(System.String navName, System.String val);
+		
+		/// <summary> Selects one value of a range, 0 selects start, 1 selects end of range. </summary>
+		private static System.String rangeSelect(System.String val, int pos)
+		{
+			// Strips the first and last characters, assumed to be the brackets, then splits at the
+			// first ';'. For "[10;20]" pos 0 gives "10" and pos 1 gives "20".
+			System.String range = val.Substring(1, (val.Length - 1) - 1);
+			int i = range.IndexOf(INTSEP);
+			return pos == 0?range.Substring(0, (i) - (0)):range.Substring(i + 1);
+		}
+		
+		/// <summary> Is the provided string a range? </summary>
+		
+		private static bool IsRange(System.String val)
+		{
+			System.String str = val.Trim();
+			// A range needs '[' first, ']' last and a ';' somewhere. An empty or all-blank value
+			// throws on str[0].
+			return str[0] == '[' && str[str.Length - 1] == ']' && !(str.IndexOf(INTSEP) == - 1);
+		}
+		
+		/// <summary> Returns a value term. </summary>
+		
+		private static FilterTerm valueTerm(bool plus, System.String navName, System.String val)
+		{
+			return new FilterTerm(navName, val, plus);
+		}
+		
+		// Returns a range term. 
+		
+		private static FilterTerm rangeTerm(bool plus, System.String navName, System.String val, int pos)
+		{
+			// Keeps one bound and leaves the other side open: pos 0 gives "10;", pos 1 gives
+			// ";20".
+			System.String rangeVal = pos == 0?rangeSelect(val, pos) + INTSEP:INTSEP + rangeSelect(val, pos);
+			return new FilterTerm(navName, "[" + rangeVal + "]", plus);
+		}
+		
+		/// <summary> Returns either a range or a value term as applicable. </summary>
+		private static FilterTerm genericTerm(bool plus, System.String navName, System.String val, int pos)
+		{
+			// A value that is not a range is passed through as a plain value term, so below/above
+			// modes act like include or exclude on non-range values.
+			return IsRange(val)?rangeTerm(plus, navName, val, pos):valueTerm(plus, navName, val);
+		}
+		
+		/// <summary> Returns the ModifyMode with the given name. </summary>
+		public static ModifyMode getMode(System.String name)
+		{
+			return (ModifyMode) MODES[name];
+		}
+		
+		/// <summary>
+		/// Returns the opposite ModifyMode of the one denoted by the given name. Throws if
+		/// given a non-exsisting mode.
+		/// </summary>
+		public static ModifyMode getOppositeMode(System.String name)
+		{
+			// An unknown name gives a null key, and a Hashtable lookup with a null key throws.
+			return (ModifyMode) INCLNEGS[getMode(name)];
+		}
+		
+		public virtual bool isRequiresRange()
+		{
+			return requiresRange;
+		}
+		
+		public ModifyMode(System.String name, bool range)
+		{
+			InitBlock();
+			this.name = name;
+			requiresRange = range;
+			// Names must be unique; Hashtable.Add throws on a duplicate name.
+			MODES.Add(name, this);
+		}
+		public ModifyMode(System.String name):this(name, false)
+		{
+			InitBlock();
+		}
+		
+		
+		public FilterTerm FilterTerm(IModifier modifier)
+		{
+			NavigationPoint point = (NavigationPoint) modifier;
+			// Below/above modes only make sense on interval points. The cast throws if the
+			// modifier is not a NavigationPoint.
+			if (requiresRange && !point.IsInterval())
+			{
+				throw new ModifierException(this + " requires range support, could not modify " + modifier + " which does not support it");
+			}
+			return this.FilterTerm(modifier.Attribute, modifier.Value);
+		}
+		
+		protected virtual System.Object ReadResolve()
+		{
+			return PRIVATE_VALUES[ordinal];
+		}
+		
+		public override System.String ToString()
+		{
+			return name;
+		}
+	}
+}
