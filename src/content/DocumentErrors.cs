@@ -1,7 +1,6 @@
 namespace no.fast.ds.content
 {
 	using System.Collections;
-	using no.fast.messages.resultmessages;
 
 	public class DocumentErrors : IEnumerable
 	{

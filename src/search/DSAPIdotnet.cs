@@ -188,6 +188,10 @@ namespace no.fast.ds.search {
                 case 7:
                     ReadNavField(result, reader);
                     break;
+                case 8:
+                    ReadCategories(result, currentLine);
+                    currentLine = null;
+                    break;
                 case 0:
                     DoMeta();
                     currentLine = null;

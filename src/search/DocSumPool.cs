@@ -81,16 +81,17 @@ namespace no.fast.ds.search
 
         public virtual System.Collections.IEnumerator Iterator()
         {
-            return new DocSumIterator(this, firstIndex);
+            // With no documents the lower bound stays -1, so the iterator starts at 1 instead.
+            return new DocSumIterator(this, firstIndex == -1 ? 1 : firstIndex);
         }
 
         /// <summary>
-        /// Fetches the aligned batch containing the index, for example index 23 with interval 10
-        /// asks for offset 20 and count 10.
+        /// Fetches the aligned batch containing the one-based index, for example index 23 with
+        /// interval 10 asks for offset 20 and count 10, and index 20 asks for offset 10.
         /// </summary>
         private void RetrieveDocSumsBy(int index, int interval)
         {
-            int batchNumber = index / interval;
+            int batchNumber = (index - 1) / interval;
             int from = batchNumber * interval;
             System.Collections.ArrayList sls = (System.Collections.ArrayList)retriever.RetrieveDocSums(query, from, interval);
             AddAll(sls);

@@ -3,7 +3,6 @@ using System.Text;
 using System.Collections;
 using no.fast.ds;
 using no.fast.ds.common;
-using no.fast.ds.data;
 
 namespace no.fast.ds.search
 {

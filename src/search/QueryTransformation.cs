@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using no.fast.ds.data;
 
 namespace no.fast.ds.search
 {

@@ -102,6 +102,10 @@ namespace no.fast.ds.search
 			}
 		}
 
+		public SearchParameters()
+		{
+			InitBlock();
+		}
 		public SearchParameters(ISearchParameter param) : this(new ISearchParameter[] { param })
 		{
 		}

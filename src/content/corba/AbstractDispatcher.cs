@@ -120,7 +120,7 @@ namespace no.fast.ds.content.corba
 					throw new ContentManagerException("Failed to send batch " + batch.GetBatchId(), su);
 			} catch (BatchFormatError bf) {
 				throw new ContentManagerException("Failed to send batch " + batch.GetBatchId(), bf);
-			} catch (ConfigException cfgErr) {
+			} catch (ConfigurationError cfgErr) {
 				throw new ContentManagerException("Failed to send batch " + batch.GetBatchId(), cfgErr);
 			}
 		}
