@@ -264,7 +264,8 @@ namespace no.fast.ds.content.corba
                 ids.Add(batch_id);
                 docMap[doc_id] = ids;
             }
-            return dep;
+            // A document listed twice in one batch finds only that batch, which is no dependency.
+            return dep && batchDep.Contains(batch_id);
         }
 
         private void DependOnBatch(String new_batch, String other_batch)
