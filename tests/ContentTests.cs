@@ -190,10 +190,16 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AddingToAnUnknownCollectionGivesContentManagerException()
+		public void RefusedBatchesGiveContentManagerException()
 		{
-			IContentManager manager = factory.Create("nosuch");
-			Assert.Throws<ContentManagerException>(() => manager.AddContent(Doc("lost", "lost")));
+			Assert.Throws<ContentManagerException>(() => factory.Create("nosuch").AddContent(Doc("lost", "lost")));
+			Assert.Throws<ContentManagerException>(() => factory.Create("docs").AddContent(Doc("", "no id")));
+		}
+
+		[Fact]
+		public void InitSslWithoutTheCertificateFails()
+		{
+			Assert.Throws<no.fast.middleware.MiddlewareException>(() => Initializer.InitSSL("no such certificate"));
 		}
 
 		[Fact]

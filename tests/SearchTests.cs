@@ -1,5 +1,8 @@
 using System;
 using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Net.Sockets;
 using System.Threading;
 using no.fast.ds.content;
 using no.fast.ds.search;
@@ -192,6 +195,22 @@ namespace Tests
 			Assert.Throws<SearchEngineException>(() => engine.Search(Query("report", queries.CreateParameter(BaseParameter.RESULT_VIEW, "nosuchview"))));
 			IFastSearchEngine stopped = FastSearchEngineFactory.NewInstance().CreateSearchEngine("localhost", TestNode.FreePort());
 			Assert.Throws<SearchEngineException>(() => stopped.Search("report"));
+		}
+
+		[Fact]
+		public void HttpsThroughTheFrontEndFindsWhatHttpFinds()
+		{
+			string script = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/https.sh"));
+			int port = TestNode.FreePort();
+			Process frontEnd = Process.Start("sh", script + " " + port + " " + TestNode.Port);
+			try {
+				Assert.True(TestNode.Eventually(() => { try { new TcpClient("localhost", port).Close(); return true; } catch (SocketException) { return false; } }));
+				IFastSearchEngine https = FastSearchEngineFactory.NewInstance().CreateSearchEngine("https://localhost:" + port + "/cgi-bin/search",
+					Path.Combine(Path.GetDirectoryName(script), "https/client.cer"));
+				Assert.Equal(Ids(engine.Search("football").Documents()), Ids(https.Search("football").Documents()));
+			} finally {
+				frontEnd.Kill();
+			}
 		}
 
 		[Fact]
