@@ -9,7 +9,9 @@ set -e
 dir="$(cd "$(dirname "$0")" && pwd)/https"
 mkdir -p "$dir"
 if [ ! -f "$dir/client.cer" ]; then
-	openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj /CN=localhost \
+	# A subject of its own: Mono's store files certificates by subject, so another checkout's
+	# certificate for localhost would take the same place.
+	openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/O=stand-in node $(date +%s%N)/CN=localhost" \
 		-addext "basicConstraints=critical,CA:FALSE" -addext "extendedKeyUsage=serverAuth" \
 		-addext "subjectAltName=DNS:localhost" -keyout "$dir/server.key" -out "$dir/server.pem" 2>/dev/null
 	openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj /CN=client \

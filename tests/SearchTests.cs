@@ -202,13 +202,17 @@ namespace Tests
 		{
 			string script = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/https.sh"));
 			int port = TestNode.FreePort();
-			Process frontEnd = Process.Start("sh", script + " " + port + " " + TestNode.Port);
+			ProcessStartInfo start = new ProcessStartInfo("sh", script + " " + port + " " + TestNode.Port);
+			start.UseShellExecute = false;
+			Process frontEnd = Process.Start(start);
 			try {
 				Assert.True(TestNode.Eventually(() => { try { new TcpClient("localhost", port).Close(); return true; } catch (SocketException) { return false; } }));
 				IFastSearchEngine https = FastSearchEngineFactory.NewInstance().CreateSearchEngine("https://localhost:" + port + "/cgi-bin/search",
 					Path.Combine(Path.GetDirectoryName(script), "https/client.cer"));
 				Assert.Equal(Ids(engine.Search("football").Documents()), Ids(https.Search("football").Documents()));
 			} finally {
+				// socat forks a process for each connection: they end first, then the listener.
+				Process.Start("pkill", "-P " + frontEnd.Id).WaitForExit();
 				frontEnd.Kill();
 			}
 		}
