@@ -78,9 +78,9 @@ namespace no.fast.dsinterfaces.configservice
 
 		public Host(string hostPort)
 		{
-			int colon = hostPort.Trim().LastIndexOf(':');
+			int colon = hostPort.LastIndexOf(':');
 			name = hostPort.Substring(0, colon);
-			port = Int32.Parse(hostPort.Trim().Substring(colon + 1));
+			port = Int32.Parse(hostPort.Substring(colon + 1));
 		}
 
 		public string GetName() { return name; }

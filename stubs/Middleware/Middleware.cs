@@ -30,17 +30,19 @@ namespace no.fast.middleware
 		/// <summary>Finds the certificate in the current user's personal store by friendly name or subject CN.</summary>
 		public static void InitializeSSL(string name)
 		{
+			X509Certificate2 found = null;
 			X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
 			store.Open(OpenFlags.ReadOnly);
 			try {
 				foreach (X509Certificate2 cert in store.Certificates)
 					if (cert.FriendlyName == name || cert.GetNameInfo(X509NameType.SimpleName, false) == name)
-						Certificate = cert;
+						found = cert;
 			} finally {
 				store.Close();
 			}
-			if (Certificate == null)
+			if (found == null)
 				throw new MiddlewareException("No certificate named '" + name + "' in the current user's personal store");
+			Certificate = found;
 		}
 	}
 

@@ -15,7 +15,7 @@ namespace StandInNode
 	{
 		private const string Separator = "\u001E";
 
-		private class Match
+		private class Hit
 		{
 			public StoredDocument Doc;
 			public int Rank;
@@ -46,11 +46,11 @@ namespace StandInNode
 				}
 			}
 			string type = args["type"] ?? "all";
-			List<Match> matches = all.Select(d => new Match { Doc = d, Rank = Rank(d, words, type) })
+			List<Hit> matches = all.Select(d => new Hit { Doc = d, Rank = Rank(d, words, type) })
 				.Where(m => m.Rank > 0 && Fits(m.Doc, args["rpf_navigation:filterterm"]))
 				.OrderByDescending(m => m.Rank).ThenBy(m => m.Doc.Id, StringComparer.Ordinal).ThenBy(m => m.Doc.Collection, StringComparer.Ordinal).ToList();
 			int offset = int.Parse(args["offset"] ?? "0");
-			List<Match> page = matches.Skip(offset).Take(int.Parse(args["hits"] ?? "10")).ToList();
+			List<Hit> page = matches.Skip(offset).Take(int.Parse(args["hits"] ?? "10")).ToList();
 			answer.Append("#CNT " + matches.Count + "\n#HTS " + page.Count + "\n#TIM " + (DateTime.Now - start).TotalSeconds.ToString("0.000000", CultureInfo.InvariantCulture) + "\n");
 			answer.Append("#MAR " + (matches.Count > 0 ? matches[0].Rank : 0) + "\n");
 			for (int i = 0; i < page.Count; i++) {
@@ -78,7 +78,7 @@ namespace StandInNode
 
 		private static List<string> Words(string text)
 		{
-			return Regex.Matches(text.ToLowerInvariant(), @"\w+").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Value).ToList();
+			return Regex.Matches(text.ToLowerInvariant(), @"\w+").Cast<Match>().Select(m => m.Value).ToList();
 		}
 
 		/// <summary>How often the words occur; 0 when the document does not match.</summary>
