@@ -157,6 +157,24 @@ namespace Tests
 		}
 
 		[Fact]
+		public void NavigationFindsGroupsByTheLiveNavigator()
+		{
+			IQuery query = Query("report", queries.CreateParameter(BaseParameter.NAVIGATION, true));
+			INavigator category = engine.Search(query).GetNavigator("categorynavigator");
+			Navigation navigation = new Navigation();
+			IAdjustmentGroup group = navigation.Add(category);
+			group.Add(ModifyMode.INCLUDE, category.GetModifier("sport"));
+			Assert.Equal(1, navigation.Size(category));
+			Assert.Same(group, navigation.GetGroup(category, 0));
+			Assert.Equal(1, navigation.Size(engine.Search(query).GetNavigator("categorynavigator")));
+			navigation.Remove(category);
+			Assert.Equal(0, navigation.Size());
+			navigation.Add(category);
+			navigation.Remove("categorynavigator");
+			Assert.Equal(0, navigation.Size());
+		}
+
+		[Fact]
 		public void ClusterTreeHoldsEachNodesDocuments()
 		{
 			IQueryResult result = engine.Search(Query("report", queries.CreateParameter(BaseParameter.CLUSTERING, true)));
@@ -176,6 +194,9 @@ namespace Tests
 			Assert.Equal("football", transformations.GetModification(Constants.QT_SPELLCHECK).Query);
 			Assert.Equal("football", transformations.SubmittedQuery);
 			Assert.Equal(4, result.DocCount);
+			transformations = engine.Search(Query("football", queries.CreateParameter(BaseParameter.SPELLCHECK, true))).GetQueryTransformations(false);
+			Assert.Equal("football", transformations.SubmittedQuery);
+			Assert.Null(transformations.GetModification(Constants.QT_SPELLCHECK));
 		}
 
 		[Fact]

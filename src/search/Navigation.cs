@@ -376,9 +376,8 @@ namespace no.fast.ds.search
 		
 		public void  Remove(INavigator navigator)
 		{
-			// Removing while enumerating the group list that Remove changes may fail; this depends
-			// on what GetValues returns.
-			System.Collections.IEnumerator it = Iterator(navigator);
+			// Enumerates a copy, since Remove changes the group list that GetValues returns.
+			System.Collections.IEnumerator it = GetGroups(navigator).GetEnumerator();
 			while (it.MoveNext())
 			{
 				Remove((IAdjustmentGroup) it.Current);
@@ -387,7 +386,7 @@ namespace no.fast.ds.search
 		
 		public void  Remove(System.String navigatorName)
 		{
-			System.Collections.IEnumerator it = Iterator(navigatorName);
+			System.Collections.IEnumerator it = GetGroups(navigatorName).GetEnumerator();
 			while (it.MoveNext())
 			{
 				Remove((IAdjustmentGroup) it.Current);

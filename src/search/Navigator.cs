@@ -423,6 +423,41 @@ namespace no.fast.ds.search
 			return (s1 == null && s2 == null) || (s1 != null && s1.Equals(s2));
 		}
 		
+		[System.ThreadStatic]
+		private static Navigator comparing;
+		
+		private bool EqPoints(Navigator n)
+		{
+			// Points are compared one by one, in order. Each point compares its own navigator,
+			// which leads back here; a navigator whose points are being compared counts as equal
+			// there, so that the comparison ends.
+			if (comparing == this)
+				return true;
+			if (points == null || n.points == null || points.Count != n.points.Count)
+				return points == n.points;
+			Navigator outer = comparing;
+			comparing = this;
+			try
+			{
+				for (int i = 0; i < points.Count; i++)
+					if (!points[i].Equals(n.points[i]))
+						return false;
+				return true;
+			}
+			finally
+			{
+				comparing = outer;
+			}
+		}
+		
+		private int HcPoints()
+		{
+			int hash = 0;
+			for (int i = 0; points != null && i < points.Count; i++)
+				hash = 31 * hash + points[i].GetHashCode();
+			return hash;
+		}
+		
 		public override bool Equals(System.Object obj)
 		{
 			if (this == obj)
@@ -433,7 +468,7 @@ namespace no.fast.ds.search
 			return
 				Eq(name, n.name) &&
 				Eq(displayName, n.displayName) &&
-				Eq(points, n.points) &&
+				EqPoints(n) &&
 				Eq(modifier, n.modifier) &&
 				Eq(unit, n.unit) &&
 				type == n.type &&
@@ -463,7 +498,7 @@ namespace no.fast.ds.search
 			return 37
 				+ Hc(3, name)
 				+ Hc(5, displayName)
-				+ Hc(7, points)
+				+ Hc(7, HcPoints())
 				+ Hc(11, modifier)
 				+ Hc(13, unit)
 				+ Hc(17, hits)

@@ -34,13 +34,12 @@ namespace StandInNode
 			if (words.Count == 0)
 				return "#ERC 1001 Empty query\n#ERT The query has no words\n";
 			List<StoredDocument> all = collections.Values.SelectMany(c => c.Values).ToList();
-			StringBuilder answer = new StringBuilder();
+			StringBuilder answer = new StringBuilder("#QTF NAM Original query\n#QTF ACT Original\n#QTF QRY " + Flat(new List<string> { query }) + "\n");
 			if (On(args, "qtf_spellcheck")) {
 				HashSet<string> known = new HashSet<string>(all.SelectMany(d => d.Fields.Values).SelectMany(v => v).SelectMany(Words));
 				List<string> corrected = words.Select(w => known.Contains(w) ? w : known.Where(k => Distance(w, k) <= 2)
 					.OrderBy(k => Distance(w, k)).ThenBy(k => k, StringComparer.Ordinal).DefaultIfEmpty(w).First()).ToList();
 				if (!corrected.SequenceEqual(words)) {
-					answer.Append("#QTF NAM Original query\n#QTF ACT Original\n#QTF QRY " + Flat(new List<string> { query }) + "\n");
 					answer.Append("#QTF NAM FastQT_SpellCheck\n#QTF ACT Modified\n#QTF QRY " + string.Join(" ", corrected) + "\n");
 					words = corrected;
 				}
