@@ -1,17 +1,24 @@
 using System;
 using System.Collections;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml.Linq;
 using no.fast.ds.content;
 using no.fast.ds.content.corba;
 using no.fast.dsinterfaces.documentprocessing;
 using no.fast.messages.documentmessages;
+using no.fast.util;
+using no.fast.ds.search;
 using Document = no.fast.ds.content.Document;
 
 namespace Tests
 {
 	using Xunit;
 
-	/// <summary>A session factory and session that record the ids of the batches sent.</summary>
+	/// <summary>
+	/// A session factory and session that record the ids of the batches sent, and refuse the
+	/// batches whose id starts with "bad".
+	/// </summary>
 	internal class RecordingSessions : ISessionFactoryHandler, ISessionFactory, ISession
 	{
 		public readonly ArrayList Sent = new ArrayList();
@@ -21,7 +28,7 @@ namespace Tests
 		public void DestroySession(string sessionId) {}
 		public bool IsAvailable() { return true; }
 		public string GetSessionId() { return "1"; }
-		public void AddDocuments(IDocumentBatch batch) { Sent.Add(batch.GetBatchId()); }
+		public void AddDocuments(IDocumentBatch batch) { if (batch.GetBatchId().StartsWith("bad")) throw new ConfigurationError("refused"); Sent.Add(batch.GetBatchId()); }
 		public void UpdateDocuments(IDocumentBatch batch) { Sent.Add(batch.GetBatchId()); }
 		public void RemoveDocuments(IDocumentIdBatch batch) { Sent.Add(batch.GetBatchId()); }
 	}
@@ -63,6 +70,51 @@ namespace Tests
 			dispatcher.Completed("b4");
 			dispatcher.Remove(IdBatch("b5", "a", "b", "c"));
 			Assert.Equal("b5", sessions.Sent[4]);
+		}
+
+		[Fact]
+		public void SerializingDispatcherReportsABatchItCannotSendAndReleasesItsDocuments()
+		{
+			RecordingSessions sessions = new RecordingSessions();
+			RecordingCallback cb = new RecordingCallback();
+			SerializingDispatcher dispatcher = new SerializingDispatcher(sessions, cb, 0);
+			dispatcher.Add(Batch("b1", "a"));
+			dispatcher.Add(Batch("bad2", "a"));
+			dispatcher.Update(Batch("b3", "a"));
+			dispatcher.Completed("b1");
+			Assert.Equal(new object[] { "completed bad2 False" }, cb.Reports.ToArray());
+			Assert.Equal(new object[] { "b1", "b3" }, sessions.Sent.ToArray());
+			Assert.Throws<ContentManagerException>(() => dispatcher.Add(Batch("bad4", "b")));
+			dispatcher.Add(Batch("b5", "b"));
+			Assert.Equal(new object[] { "b1", "b3", "b5" }, sessions.Sent.ToArray());
+		}
+
+		[Fact]
+		public void EnumTypesResolveToTheSharedInstances()
+		{
+			Assert.Equal(new object[] { ModifyMode.INCLUDE, ModifyMode.INCLUDE_BELOW, ModifyMode.INCLUDE_ABOVE, ModifyMode.EXCLUDE, ModifyMode.EXCLUDE_BELOW, ModifyMode.EXCLUDE_ABOVE },
+				ModifyMode.VALUES.ToArray());
+			Assert.Same(ModifyMode.EXCLUDE_ABOVE, ModifyMode.getOppositeMode("INCLUDE_ABOVE"));
+			Assert.Same(ErrorType.NO_SUCH_RESULT, ErrorType.NO_SUCH_RESULT.ReadResolve());
+			BinaryFormatter formatter = new BinaryFormatter();
+			MemoryStream stream = new MemoryStream();
+			formatter.Serialize(stream, QueryFactory.NewInstance().CreateParameter("hits", 5));
+			stream.Position = 0;
+			Assert.Equal(5, ((ISearchParameter)formatter.Deserialize(stream)).IntValue);
+		}
+
+		[Fact]
+		public void ListHashRemovesKeysAndValuesWithTheirEntries()
+		{
+			ListHash map = new ListHash(true);
+			map.Add("k", "v");
+			map.Add("k", "w");
+			map.Add("j", "v");
+			Assert.Equal(new object[] { "w" }, new ArrayList(map.RemoveKey("k")).ToArray());
+			Assert.False(map.ContainsKey("k"));
+			Assert.Equal(new object[] { "j" }, new ArrayList(map.RemoveValue("v")).ToArray());
+			Assert.False(map.ContainsValue("v"));
+			Assert.True(map.IsEmpty());
 		}
 
 		[Fact]

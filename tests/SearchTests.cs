@@ -107,6 +107,10 @@ namespace Tests
 			Assert.Equal(5, result.Hits);
 			Assert.Equal("n06", result.GetDocument(10).GetSummaryField("docid").Summary);
 			Assert.Equal(new[] { "d01", "d02", "d03", "d04", "n01", "n02", "n03", "n04", "n05", "n06", "n07", "n08" }, Ids(result.Documents()));
+			IEnumerator documents = result.Documents();
+			Assert.Equal(12, Ids(documents).Length);
+			documents.Reset();
+			Assert.Equal(12, Ids(documents).Length);
 		}
 
 		[Fact]
@@ -164,6 +168,9 @@ namespace Tests
 			Navigation navigation = new Navigation();
 			IAdjustmentGroup group = navigation.Add(category);
 			group.Add(ModifyMode.INCLUDE, category.GetModifier("sport"));
+			Assert.ThrowsAny<ArgumentException>(() => group.Add(ModifyMode.EXCLUDE, category.GetModifier("sport")));
+			Assert.Equal(1, group.Size());
+			Assert.True(category.Detach().GetModifier("sport").IsDetached());
 			Assert.Equal(1, navigation.Size(category));
 			Assert.Same(group, navigation.GetGroup(category, 0));
 			Assert.Equal(1, navigation.Size(engine.Search(query).GetNavigator("categorynavigator")));
@@ -245,7 +252,7 @@ namespace Tests
 			long football = handler.AddQuery(queries.CreateQuery("football"));
 			long tennis = handler.AddQuery(queries.CreateQuery("tennis"));
 			long election = handler.AddQuery(queries.CreateQuery("election"));
-			Assert.True(handler.WaitForAll(new[] { football, tennis }, 10000));
+			Assert.True(handler.WaitForAll(new[] { football, tennis, football }, 10000));
 			Assert.Equal(0, handler.WaitForAny(new[] { election }, 10000));
 			Assert.True(handler.WaitForQuery(election, 10000));
 			bool error;

@@ -112,7 +112,8 @@ namespace no.fast.ds.search
 		ArrayList l = typedNodes.GetValues(type);
 		l.Add(node);
 		theNodes.Add(node);
-		types.Add(type);
+		if (!types.Contains(type))
+		  types.Add(type);
 		if (!nodesIndex.ContainsKey(node.Name))
 		  nodesIndex.Add(node.Name, node);
 		if (nidIndex.ContainsKey(node.Nid))
@@ -190,8 +191,10 @@ namespace no.fast.ds.search
 	  ///<inherit/>
 	  public virtual IEnumerator NodeNames(String type)
 	  {
-		// This yields the nodes themselves, not their names.
-		return typedNodes.GetValues(type).GetEnumerator();
+		ArrayList names = new ArrayList();
+		foreach (ClusterNode node in typedNodes.GetValues(type))
+		  names.Add(node.Name);
+		return names.GetEnumerator();
 	  }
 	  
 	  ///<inherit/>
@@ -219,7 +222,7 @@ namespace no.fast.ds.search
 	  {
 		if(! path.MoveNext()) return null;
 		IClusterNode node= GetNode((String)path.Current);
-		if (path.MoveNext()) 
+		if (node != null && path.MoveNext()) 
 		  return ((ClusterNode)node).GetSubnodeByPath(path);
 		return node;
 	  }

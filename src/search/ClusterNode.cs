@@ -106,7 +106,7 @@ namespace no.fast.ds.search
             set
             {
                 int i = 0;
-                for (int len = members.Length; i < len; i++)
+                for (int len = members == null ? 0 : members.Length; i < len; i++)
                 {
                     try
                     {
@@ -339,18 +339,14 @@ namespace no.fast.ds.search
             return GetNodeById(id);
         }
         /// <summary>
-        /// Walks the path by names. An empty path returns null, and an unknown name makes the next
-        /// step fail on a null node.
+        /// Walks the path by names, starting at the name the path is on; the caller has already
+        /// moved to it. An unknown name returns null.
         /// </summary>
         internal IClusterNode GetSubnodeByPath(System.Collections.IEnumerator path)
         {
-            if (!path.MoveNext())
-            {
-                return null;
-            }
             string name = (string)path.Current;
             ClusterNode me = (ClusterNode)GetSubnode(name);
-            if (path.MoveNext())
+            if (me != null && path.MoveNext())
             {
                 // more nodes in the path
                 return me.GetSubnodeByPath(path);

@@ -260,6 +260,8 @@ namespace no.fast.ds.search {
                     result.TimeUsedAsString = line.Value;
                     result.TimeUsed = (long)(float.Parse(line.Value, Constants.cultureInfo.NumberFormat) * 1000d);
                 } else if (line.FieldName.Equals(HTS_TOKEN)) result.Hits = int.Parse(line.Value); else if (line.FieldName.Equals(QR_ERRCODE_TOKEN)) ThrowQRServerError(reader);
+            } catch (SearchEngineException) {
+                throw;
             } catch (System.Exception ex) {
                 throw new ParseException("Error parsing information field", ex);
             }
@@ -409,23 +411,24 @@ namespace no.fast.ds.search {
             }
         }
         /// <summary>
-        /// A missing separator counts as the end of the string, so the last value runs to the end
-        /// of mods.
+        /// A missing separator, or a start past the end, counts as the end of the string, so the
+        /// last value runs to the end of mods.
         /// </summary>
         private static int Index(string str, string sep, int start) {
-            int index = str.IndexOf(sep, start);
+            int index = start < str.Length ? str.IndexOf(sep, start) : -1;
             return index == -1 ? str.Length : index;
         }
         /// <summary>
-        /// A null or blank mods gives an array of nulls, which Points turns into "". Unlike Names,
-        /// this split keeps empty values between adjacent separators.
+        /// A null or blank mods gives an array of nulls, which Points turns into "", and so do the
+        /// values missing at the end of a shorter mods. Unlike Names, this split keeps empty values
+        /// between adjacent separators.
         /// </summary>
         private string[] Values(Navigator nav, string mods, int length, string separator) {
             if (mods == null || mods.Trim().Length == 0) return new string[length]; else {
                 string[] values = new string[length];
                 int sepLength = separator.Length;
                 int start = 0;
-                for (int i = 0; i < length; i++) {
+                for (int i = 0; i < length && start <= mods.Length; i++) {
                     // In range mode on an integer navigator, each value covers two
                     // separator-delimited pieces, with the inner separator kept. For example, with
                     // ";" the mods "1;5;5;10" give "1;5" and "5;10".
@@ -444,14 +447,15 @@ namespace no.fast.ds.search {
             }
         }
         /// <summary>
-        /// The error line's field name is the numeric code. The next line is read for an optional
-        /// ERT text. For example, code 12 with no ERT gives "Unknown QRServer error Code: 12".
+        /// The numeric code is the field name of a type 9 error line and the value of an ERC info
+        /// line. The next line is read for an optional ERT text. For example, code 12 with no ERT
+        /// gives "Unknown QRServer error Code: 12".
         /// </summary>
         private void ThrowQRServerError(System.IO.TextReader reader) {
-            int code = int.Parse(currentLine.FieldName);
+            int code = int.Parse(currentLine.Type == 9 ? currentLine.FieldName : currentLine.Value);
             string text = "Unknown QRServer error";
             ReadLine(reader);
-            if (currentLine.FieldName.Equals(QR_ERRTEXT_TOKEN)) text = currentLine.Value;
+            if (currentLine != null && currentLine.FieldName.Equals(QR_ERRTEXT_TOKEN)) text = currentLine.Value;
             string message = string.Format("{0} Code: {1}", text, code);
             throw new SearchEngineException(message);
         }
@@ -684,7 +688,8 @@ namespace no.fast.util {
         /// </summary>
         public virtual System.Collections.ICollection RemoveKey(object key) {
             System.Collections.ArrayList removed = new System.Collections.ArrayList();
-            foreach (object val in GetValues(key)) {
+            foreach (object val in GetValues(key).ToArray()) {
+                GetValues(key).Remove(val);
                 GetKeys(val).Remove(key);
                 CleanupKey(key);
                 if (CleanupValue(val)) removed.Add(val);
@@ -696,7 +701,8 @@ namespace no.fast.util {
         /// </summary>
         public virtual System.Collections.ICollection RemoveValue(object val) {
             System.Collections.ArrayList removed = new System.Collections.ArrayList();
-            foreach (object key in GetKeys(val)) {
+            foreach (object key in new System.Collections.ArrayList(GetKeys(val))) {
+                GetKeys(val).Remove(key);
                 GetValues(key).Remove(val);
                 CleanupValue(val);
                 if (CleanupKey(key)) removed.Add(key);

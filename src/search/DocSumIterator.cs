@@ -15,6 +15,7 @@ namespace no.fast.ds.search
             this.pool = pool;
             this.size = pool.Size();
             this.currentId = currentId - 1;
+            this.firstId = currentId;
         }
 
         public virtual object Current
@@ -54,7 +55,7 @@ namespace no.fast.ds.search
 
         public void Reset()
         {
-            currentId = -1;
+            currentId = firstId - 1;
         }
         public override string ToString()
         {
@@ -79,5 +80,6 @@ namespace no.fast.ds.search
         private DocSumPool pool;
         private int size;
         private int currentId;
+        private int firstId;
     }
 }

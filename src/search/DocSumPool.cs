@@ -169,7 +169,7 @@ namespace no.fast.ds.search
             // Keys are printed only for small pools, at most 20 entries.
             if (docSums.Count <= 20)
             {
-                b.Append(ind + " keys" + docSums.Keys + newline);
+                b.Append(ind + " keys " + string.Join(" ", new System.Collections.ArrayList(docSums.Keys).ToArray()) + newline);
             }
             b.Append(ind + " source:" + retriever + "]");
 

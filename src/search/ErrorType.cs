@@ -61,10 +61,10 @@ namespace no.fast.ds.search
         }
 
         /// <summary>
-        /// This array is in a different order from the ordinals: TIMEOUT is 0, NO_SUCH_RESULT 1,
-        /// SOCKET_EXCEPTION 2 and UNKNOWN 3.
+        /// In the order of the ordinals: TIMEOUT is 0, NO_SUCH_RESULT 1, SOCKET_EXCEPTION 2 and
+        /// UNKNOWN 3.
         /// </summary>
-        private static ErrorType[] PRIVATE_VALUES = new ErrorType[]{TIMEOUT, UNKNOWN, NO_SUCH_RESULT, SOCKET_EXCEPTION};
+        private static ErrorType[] PRIVATE_VALUES = new ErrorType[]{TIMEOUT, NO_SUCH_RESULT, SOCKET_EXCEPTION, UNKNOWN};
 
         public System.Collections.ArrayList Values
         {

@@ -26,9 +26,16 @@ namespace no.fast.ds.search
         /// <param name="properties"></param>
         public static IFastSearchEngineFactory NewInstance(AppSettingsReader properties)
         {
-            // AppSettingsReader.GetValue throws when the key is absent, so the null fallback
-            // covers only a null value.
-            string className = (string)properties.GetValue(propName, typeof (string));
+            // AppSettingsReader.GetValue throws when the key is absent, which falls back to the
+            // default as a null value does.
+            string className = null;
+            try
+            {
+                className = (string)properties.GetValue(propName, typeof (string));
+            }
+            catch (InvalidOperationException)
+            {
+            }
             if (className == null)
                 className = CLASS_NAME;
             return CreateInstance(className);

@@ -73,8 +73,7 @@ namespace no.fast.ds.search
 		private bool requiresRange;
 		
 		/// <summary>
-		/// Runs from every constructor; the one-argument constructor runs it twice, so INCLUDE and
-		/// EXCLUDE advance nextOrdinal by two and keep the second number.
+		/// Runs once for each mode, so the ordinals follow construction order.
 		/// </summary>
 		private void  InitBlock()
 		{
@@ -88,9 +87,8 @@ namespace no.fast.ds.search
 		static ModifyMode()
 		{
 			MODES = new System.Collections.Hashtable();
-			// This array is built while all six mode fields are still null, so PRIVATE_VALUES and
-			// the VALUES copy made in InitBlock hold only nulls; ReadResolve therefore returns
-			// null.
+			// This array is built while all six mode fields are still null, so that InitBlock can
+			// read its length; it is built again, with the modes, once they exist.
 			PRIVATE_VALUES = new ModifyMode[]{INCLUDE, INCLUDE_BELOW, INCLUDE_ABOVE, EXCLUDE, EXCLUDE_BELOW, EXCLUDE_ABOVE};
 			INCLUDE = new ModifyMode0("INCLUDE");
 			INCLUDE_BELOW = new ModifyMode1("INCLUDE_BELOW", true);
@@ -98,6 +96,8 @@ namespace no.fast.ds.search
 			EXCLUDE = new ModifyMode3("EXCLUDE");
 			EXCLUDE_BELOW = new ModifyMode4("EXCLUDE_BELOW", true);
 			EXCLUDE_ABOVE = new ModifyMode5("EXCLUDE_ABOVE", true);
+			PRIVATE_VALUES = new ModifyMode[]{INCLUDE, INCLUDE_BELOW, INCLUDE_ABOVE, EXCLUDE, EXCLUDE_BELOW, EXCLUDE_ABOVE};
+			VALUES = new System.Collections.ArrayList(PRIVATE_VALUES);
 			INCLNEGS = new System.Collections.Hashtable();
 			// This runs after the six constructors have already advanced nextOrdinal, so the
 			// counter restarts at zero for any later instance.
@@ -105,13 +105,13 @@ namespace no.fast.ds.search
 			
 			/* INIT */
 			INCLNEGS.Add(INCLUDE, EXCLUDE);
-			// INCLUDE and EXCLUDE are negations of each other, while the below/above modes map to
-			// their mirror with the same sign, e.g. INCLUDE_ABOVE maps to INCLUDE_BELOW.
-			INCLNEGS.Add(INCLUDE_ABOVE, INCLUDE_BELOW);
-			INCLNEGS.Add(INCLUDE_BELOW, INCLUDE_ABOVE);
+			// Each mode maps to the one with the same range and the other sign, e.g. INCLUDE_ABOVE
+			// maps to EXCLUDE_ABOVE.
+			INCLNEGS.Add(INCLUDE_ABOVE, EXCLUDE_ABOVE);
+			INCLNEGS.Add(INCLUDE_BELOW, EXCLUDE_BELOW);
 			INCLNEGS.Add(EXCLUDE, INCLUDE);
-			INCLNEGS.Add(EXCLUDE_ABOVE, EXCLUDE_BELOW);
-			INCLNEGS.Add(EXCLUDE_BELOW, EXCLUDE_ABOVE);
+			INCLNEGS.Add(EXCLUDE_ABOVE, INCLUDE_ABOVE);
+			INCLNEGS.Add(EXCLUDE_BELOW, INCLUDE_BELOW);
 		}
 		
 		protected class ModifyMode0:ModifyMode
@@ -333,7 +333,6 @@ namespace no.fast.ds.search
 		}
 		public ModifyMode(System.String name):this(name, false)
 		{
-			InitBlock();
 		}
 		
 		

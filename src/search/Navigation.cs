@@ -109,12 +109,12 @@ namespace no.fast.ds.search
 					check(mode, modifier);
 					this.mode = mode;
 					this.modifier = modifier;
-					Enclosing_Instance.adjustments.Add(this);
-					// Indexed both by modifier and by modifier name. Hashtable.Add throws when the
-					// same modifier or name is added twice to one group, which leaves the
-					// adjustment already in the list.
-					Enclosing_Instance.adjustmentMap.Add(this.modifier, this);
+					// Indexed both by modifier name and by modifier. Hashtable.Add throws on the name
+					// when the same modifier or name is added twice to one group, before the group
+					// has changed.
 					Enclosing_Instance.adjustmentMap.Add(this.modifier.Name, this);
+					Enclosing_Instance.adjustmentMap.Add(this.modifier, this);
+					Enclosing_Instance.adjustments.Add(this);
 				}
 				
 				private void  check(ModifyMode mode, IModifier modifier)

@@ -282,8 +282,8 @@ namespace no.fast.ds.search
 		/// <summary> Clone ctor. </summary>
 		internal Navigator(Navigator nav, bool detach)
 		{
-			// Detaching drops the result reference but copies the points list, so later changes to
-			// the source list are not seen. A null points list throws here.
+			// Detaching drops the result reference and copies the points list detached, so later
+			// changes to the source list are not seen. A null points list throws here.
 			result = detach?null:nav.result;
 			name = nav.name;
 			displayName = nav.displayName;
@@ -299,8 +299,9 @@ namespace no.fast.ds.search
 			mean = nav.mean;
 			frequencyError = nav.frequencyError;
 			entropy = nav.entropy;
-			// The copied points still refer to the source navigator; they are not detached.
 			points = new System.Collections.ArrayList(nav.points);
+			for (int i = 0; detach && i < points.Count; i++)
+				points[i] = ((NavigationPoint) points[i]).Detach();
 		}
 		
 		public virtual INavigator Detach()

@@ -20,7 +20,7 @@ namespace no.fast.ds.search
     /// </ul>
     /// </remarks>
     [Serializable]
-    public sealed class NavigatorType
+    public sealed class NavigatorType : System.Runtime.Serialization.IObjectReference
     {
         /// <summary>
         /// Ordinals follow construction order. The static fields below are initialised in textual
@@ -103,6 +103,11 @@ namespace no.fast.ds.search
             // keeps working after a round trip.
             return PRIVATE_VALUES[ordinal];
         }
+
+        public object GetRealObject(System.Runtime.Serialization.StreamingContext context)
+        {
+            return ReadResolve();
+        }
 		
 		/// <summary>
 		/// Return the NavigatorType object for a name, the name is assumed to be case-insensitive
@@ -114,7 +119,7 @@ namespace no.fast.ds.search
 			// A name that is not one of the seven returns null because the Hashtable indexer
 			// yields null for a missing key. A null name throws before the lookup. Keys are stored
 			// upper case, so "integer" and "Integer" both find INTEGER.
-			return (NavigatorType) VALUEMAP[name.ToUpper()];
+			return (NavigatorType) VALUEMAP[name.ToUpperInvariant()];
 		}
 		
 		/// <summary>

@@ -149,15 +149,16 @@ namespace no.fast.ds.search
                     throw new ParallelException("The query queue is full");
                 }
 
+                // Make sure no one thinks a result is found before it really is when doing garbage collection.
+                // The event is reset before the query is queued, so a worker that finishes it at
+                // once sets it again, and the caller cannot wait on an event still signalled by an
+                // earlier query with the same remainder.
+                _resultEvents[(s.id % _resultEvents.Length)].Reset();
                 _queries.Enqueue(s);
             }
 
             if (_usePerformanceCounters)
                 _parallelQueries.RawValue = _queries.Count;
-            // Make sure no one thinks a result is found before it really is when doing garbage collection
-            _resultEvents[(s.id % _resultEvents.Length)].Reset();
-            // The id is returned after the event reset. The caller therefore cannot start waiting
-            // on an event still signalled by an earlier query with the same remainder.
             return s.id;
         }
 
@@ -295,13 +296,15 @@ namespace no.fast.ds.search
             {
                 try
                 {
-                    WaitHandle[] waitHandles = new ManualResetEvent[queryIDs.Length];
+                    // Ids sharing a remainder share one event, which WaitAll takes only once.
+                    ArrayList waitHandles = new ArrayList(queryIDs.Length);
                     for (int i = 0; i < queryIDs.Length; i++)
                     {
-                        waitHandles[i] = _resultEvents[(queryIDs[i] % _resultEvents.Length)];
+                        if (!waitHandles.Contains(_resultEvents[(queryIDs[i] % _resultEvents.Length)]))
+                            waitHandles.Add(_resultEvents[(queryIDs[i] % _resultEvents.Length)]);
                     }
 
-                    return WaitHandle.WaitAll(waitHandles, timeout, false);
+                    return WaitHandle.WaitAll((WaitHandle[])waitHandles.ToArray(typeof(WaitHandle)), timeout, false);
                 }
                 catch (System.Exception e)
                 {
@@ -464,7 +467,7 @@ namespace no.fast.ds.search
                     if (state != null)
                     {
                         if (_usePerformanceCounters)
-                            _timeInQueryQueue.RawValue = DateTime.Now.Subtract(state.resultQueued).Milliseconds;
+                            _timeInQueryQueue.RawValue = (long)DateTime.Now.Subtract(state.resultQueued).TotalMilliseconds;
                         IQuery query = state.query;
                         counter++;
                         try

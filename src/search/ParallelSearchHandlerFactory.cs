@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Specialized;
+using System.Collections;
 using no.fast.ds.common;
 
 namespace no.fast.ds.search
@@ -14,7 +14,7 @@ namespace no.fast.ds.search
         /// This keeps one handler per exact key string. The same server written two ways gets two
         /// handlers.
         /// </summary>
-        private static volatile HybridDictionary searchHandlers = new HybridDictionary();
+        private static volatile Hashtable searchHandlers = new Hashtable();
         private static object syncRoot = new Object();
 
         /// <summary>
@@ -28,7 +28,8 @@ namespace no.fast.ds.search
         /// <returns>a new ParallelSearchHandler</returns>
         public static ParallelSearchHandler CreateParallelSearchHandler(String clusterNameOrDirectUrl, int numberOfThreads)
         {
-            // The first check runs without the lock for speed. The check inside the lock stops two
+            // The first check runs without the lock for speed; a Hashtable may be read while one
+            // writer, here under the lock, changes it. The check inside the lock stops two
             // threads from both constructing a handler.
             if (searchHandlers.Contains(clusterNameOrDirectUrl))
             {

@@ -117,7 +117,8 @@ namespace no.fast.ds.search
                     // unsplit.
                     if (max != - 1 && parts.Count == max - 1)
                     {
-                        parts.Add(workString);
+                        if (workString.Length > 0)
+                            parts.Add(workString);
                         checkMore = false;
                     }
                     else
@@ -125,7 +126,8 @@ namespace no.fast.ds.search
                         index = workString.IndexOf(separator);
                         if (index == - 1)
                         {
-                            parts.Add(workString);
+                            if (workString.Length > 0)
+                                parts.Add(workString);
                         }
                         else
                         {
@@ -143,10 +145,10 @@ namespace no.fast.ds.search
             }
             else
             {
-                // Single-character separators use String.Split on the untrimmed source. Here max
-                // is ignored and empty entries are kept, so "a  b" on " " gives [a, "", b].
+                // Single-character separators use String.Split on the trimmed source, honour max
+                // and drop empty entries, so "a  b" on " " gives [a, b].
                 char[] separatorch = separator.ToCharArray();
-                return source.Split(separatorch);
+                return workString.Split(separatorch, max == - 1 ? int.MaxValue : max, StringSplitOptions.RemoveEmptyEntries);
             }
         }
 

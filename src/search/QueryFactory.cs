@@ -43,9 +43,16 @@ namespace no.fast.ds.search
         /// </returns>
         public static IQueryFactory NewInstance(System.Configuration.AppSettingsReader properties)
 		{
-			// A configured class name overrides the default. A null value falls back to this
-			// QueryFactory.
-			System.String factoryClassName = (System.String) properties.GetValue(propName, typeof(System.String));
+			// A configured class name overrides the default. A missing key or a null value falls
+			// back to this QueryFactory; GetValue throws for a missing key.
+			System.String factoryClassName = null;
+			try
+			{
+				factoryClassName = (System.String) properties.GetValue(propName, typeof(System.String));
+			}
+			catch (System.InvalidOperationException)
+			{
+			}
 			if (factoryClassName == null)
 				factoryClassName = className;
 			

@@ -249,16 +249,16 @@ namespace no.fast.ds.search
 		internal virtual void Register(Cluster cluster)
 		{
 			// The first cluster registered becomes the default, and a later one named "default"
-			// replaces it. This runs before the duplicate check, so a rejected duplicate can still
+			// replaces it. This runs after the duplicate check, so a rejected duplicate does not
 			// become the default.
-			if (theClusters.Count < 1 || cluster.Name.Equals("default"))
-				defaultCluster = cluster;
 			string name = cluster.Name;
 			if (theClusters.ContainsKey(name))
 			{
 				throw new System.SystemException(this + " already had cluster named "
 						+ name + ": " + theClusters[name]);
 			}
+			if (theClusters.Count < 1 || cluster.Name.Equals("default"))
+				defaultCluster = cluster;
 			theClusters.Add(name, cluster);
 		}
 
@@ -440,16 +440,14 @@ namespace no.fast.ds.search
 		}
 
 		/// <summary>
-		/// Walks the navigator table but yields each navigator's Name. Hashtable enumeration yields
-		/// DictionaryEntry items, so the cast in Current depends on what the enumerator actually
-		/// returns.
+		/// Walks the navigators in the table and yields each navigator's Name.
 		/// </summary>
 		public class Iterator : IEnumerator
 		{
 			private void InitBlock(QueryResult enclosingInstance)
 			{
 				this.enclosingInstance = enclosingInstance;
-				i = this.enclosingInstance.theNavigators.GetEnumerator();
+				i = this.enclosingInstance.theNavigators.Values.GetEnumerator();
 			}
 
 			private IEnumerator i;

@@ -55,15 +55,15 @@ namespace no.fast.ds.search
 			{
 				IQueryTransformation qtf = null;
 				// Searches from the newest entry back for the last modification with a non-empty
-				// query. If none matches, the oldest entry's query is returned. An empty list
-				// leaves qtf null.
+				// query. If none matches, the oldest entry's query is returned, and an empty list
+				// gives null.
 				for (int i = transformations.Count - 1; i >= 0; i--)
 				{
 					qtf = (IQueryTransformation)transformations[i];
 					if (qtf.Action.StartsWith("Modified") && !qtf.Query.Equals(""))
 						break;
 				}
-				return qtf.Query;
+				return qtf == null ? null : qtf.Query;
 			}
 		}
 		/// <summary>

@@ -9,7 +9,7 @@ namespace no.fast.ds.search
 	/// Nope, not only that. They're (are they?) mutable. Go figure.
 	/// </summary>
 	[Serializable]
-	public sealed class SearchParType
+	public sealed class SearchParType : System.Runtime.Serialization.IObjectReference
 	{
 		private static int nextOrdinal = 0;
 
@@ -77,6 +77,11 @@ namespace no.fast.ds.search
 		internal Object ReadResolve()
 		{
 			return PRIVATE_VALUES[ordinal];
+		}
+
+		public Object GetRealObject(System.Runtime.Serialization.StreamingContext context)
+		{
+			return ReadResolve();
 		}
 	}
 }

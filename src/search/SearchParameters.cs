@@ -343,9 +343,18 @@ namespace no.fast.ds.search
 
 		public override bool Equals(object obj)
 		{
-			// Hashtable.Equals is reference equality, so two distinct instances compare equal only
-			// when they share one table.
-			return this == obj || obj != null && obj is SearchParameters && this.theParams.Equals(((SearchParameters)obj).theParams);
+			// Two instances are equal when they hold equal parameters under the same names.
+			return this == obj || obj != null && obj is SearchParameters && SameParams(((SearchParameters)obj).theParams);
+		}
+
+		private bool SameParams(Hashtable other)
+		{
+			if (other.Count != theParams.Count)
+				return false;
+			foreach (DictionaryEntry entry in theParams)
+				if (!entry.Value.Equals(other[entry.Key]))
+					return false;
+			return true;
 		}
 	}
 }

@@ -39,8 +39,13 @@ namespace no.fast.ds.content.corba
 				throw e;
 			}
 			// Runs after the callback is set up, because the session is created with that callback
-			// and its options.
-			CreateSession();
+			// and its options. A failure deactivates the servant, as above.
+			try {
+				CreateSession();
+			} catch(ContentManagerException) {
+				callbackHandle.Deactivate();
+				throw;
+			}
 		}
 
 		~AbstractDispatcher()

@@ -34,6 +34,7 @@ namespace no.fast.ds.content.corba
         // Could also have mapped to the batch itself, but a byte more efficient this way (and no need for expansion in
         // Execute, apart from the type check).
         internal IDictionary waitingBatches;
+        private IContentCallback cb;
 
         private void InitBlock()
         {
@@ -46,6 +47,7 @@ namespace no.fast.ds.content.corba
         public SerializingDispatcher(ISessionFactoryHandler sfh, IContentCallback cb, int priority) : base(sfh, cb, priority)
         {
             InitBlock();
+            this.cb = cb;
         }
 
         public override void Add(IDocumentBatch batch)
@@ -154,11 +156,15 @@ namespace no.fast.ds.content.corba
             {
                 try
                 {
-                    // A ContentManagerException from a released batch is swallowed so the other
-                    // released batches still get sent.
+                    // A ContentManagerException from a released batch is reported to the callback
+                    // as an unsuccessful completion, and the other released batches still get sent.
                     op.Execute();
                 }
-                catch (ContentManagerException) { }
+                catch (ContentManagerException e)
+                {
+                    if (cb.CompletedByProcessingCallbackEnabled)
+                        cb.CompletedByProcessingEngine(op.batchId, false, e.Message, new DocumentErrors(new ArrayList()));
+                }
             }
         }
 
@@ -189,6 +195,8 @@ namespace no.fast.ds.content.corba
                 }
                 catch (TimeoutException) //Temporary measure to send single batches serially
                 {}
+                // A batch that cannot be sent never completes, so its documents are released here.
+                catch (ContentManagerException) { Completed(batch.GetBatchId()); throw; }
             }
         }
 
@@ -214,6 +222,7 @@ namespace no.fast.ds.content.corba
                 }
                 catch (TimeoutException) //Temporary measure to send single batches serially
                 {}
+                catch (ContentManagerException) { Completed(batch.GetBatchId()); throw; }
             }
         }
 
@@ -238,6 +247,7 @@ namespace no.fast.ds.content.corba
                 }
                 catch (TimeoutException) //Temporary measure to send single batches serially
                 {}
+                catch (ContentManagerException) { Completed(batch.GetBatchId()); throw; }
             }
         }
 
@@ -335,10 +345,12 @@ namespace no.fast.ds.content.corba
         internal abstract class Operation
         {
             internal SerializingDispatcher dispatcher;
+            internal String batchId;
 
-            internal Operation(SerializingDispatcher dispatcher)
+            internal Operation(SerializingDispatcher dispatcher, String batchId)
             {
                 this.dispatcher = dispatcher;
+                this.batchId = batchId;
             }
 
             internal abstract void Execute();
@@ -348,7 +360,7 @@ namespace no.fast.ds.content.corba
         {
             internal IDocumentBatch batch;
             internal AddOperation(SerializingDispatcher dispatcher, IDocumentBatch batch)
-                : base(dispatcher)
+                : base(dispatcher, batch.GetBatchId())
             {
                 this.batch = batch;
             }
@@ -363,7 +375,7 @@ namespace no.fast.ds.content.corba
         {
             internal IDocumentBatch batch;
             internal UpdateOperation(SerializingDispatcher dispatcher, IDocumentBatch batch)
-                : base(dispatcher)
+                : base(dispatcher, batch.GetBatchId())
             {
                 this.batch = batch;
             }
@@ -378,7 +390,7 @@ namespace no.fast.ds.content.corba
         {
             internal IDocumentIdBatch batch;
             internal RemoveOperation(SerializingDispatcher dispatcher, IDocumentIdBatch batch)
-                : base(dispatcher)
+                : base(dispatcher, batch.GetBatchId())
             {
                 this.batch = batch;
             }

@@ -181,8 +181,10 @@ namespace no.fast.ds.search.http
 		  if (resub && par.Name.Equals("resubmithits"))
 			origHits = par.IntValue;
 
-		  // With cluster members ignored, the overridehits parameter is left out of the request.
-		  if (par.Name.Equals(BaseParameter.CLU_OVERRIDEHITS.ToString()) && ignoreMembers != false)
+		  // With cluster members ignored, the overridehits parameter is left out of the request,
+		  // and so is hits on a resubmission that carries "resubmithits".
+		  if (par.Name.Equals(BaseParameter.CLU_OVERRIDEHITS.ToString()) && ignoreMembers != false
+			  || resub && par.Name.Equals(BaseParameter.HITS.ToString()) && parameters.HasParameter(BaseParameter.RESUBMIT_HITS))
 		  {
 			  //Do nothing
 		  }
@@ -210,12 +212,10 @@ namespace no.fast.ds.search.http
 		  reqUrl.Append('&');
 		  reqUrl.Append(AsRequestParameter(hitPar));
 		}
-		// On resubmission the original hit count from "resubmithits" is written into the HITS
-		// parameter object itself, so the caller's parameter set changes. Because the loop earlier
-		// already wrote hits, it can appear twice in the URL.
+		// On resubmission the original hit count from "resubmithits" is sent as hits, in a new
+		// parameter, so the caller's parameter set stays as it was.
 		if (resub && origHits >= 0) {
-		  ISearchParameter p = parameters.GetParameter(BaseParameter.HITS);
-		  p.IntValue = origHits;
+		  ISearchParameter p = fact.CreateParameter("hits", origHits);
 		  reqUrl.Append('&');
 		  reqUrl.Append(AsRequestParameter(p));
 		}
