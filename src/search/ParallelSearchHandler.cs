@@ -300,8 +300,9 @@ namespace no.fast.ds.search
                     ArrayList waitHandles = new ArrayList(queryIDs.Length);
                     for (int i = 0; i < queryIDs.Length; i++)
                     {
-                        if (!waitHandles.Contains(_resultEvents[(queryIDs[i] % _resultEvents.Length)]))
-                            waitHandles.Add(_resultEvents[(queryIDs[i] % _resultEvents.Length)]);
+                        WaitHandle waitHandle = _resultEvents[(queryIDs[i] % _resultEvents.Length)];
+                        if (!waitHandles.Contains(waitHandle))
+                            waitHandles.Add(waitHandle);
                     }
 
                     return WaitHandle.WaitAll((WaitHandle[])waitHandles.ToArray(typeof(WaitHandle)), timeout, false);
