@@ -90,12 +90,12 @@ namespace no.fast.ds.search
 			// This array is built while all six mode fields are still null, so that InitBlock can
 			// read its length; it is built again, with the modes, once they exist.
 			PRIVATE_VALUES = new ModifyMode[]{INCLUDE, INCLUDE_BELOW, INCLUDE_ABOVE, EXCLUDE, EXCLUDE_BELOW, EXCLUDE_ABOVE};
-			INCLUDE = new ModifyMode0("INCLUDE");
-			INCLUDE_BELOW = new ModifyMode1("INCLUDE_BELOW", true);
-			INCLUDE_ABOVE = new ModifyMode2("INCLUDE_ABOVE", true);
-			EXCLUDE = new ModifyMode3("EXCLUDE");
-			EXCLUDE_BELOW = new ModifyMode4("EXCLUDE_BELOW", true);
-			EXCLUDE_ABOVE = new ModifyMode5("EXCLUDE_ABOVE", true);
+			INCLUDE = new IncludeMode("INCLUDE");
+			INCLUDE_BELOW = new IncludeBelowMode("INCLUDE_BELOW", true);
+			INCLUDE_ABOVE = new IncludeAboveMode("INCLUDE_ABOVE", true);
+			EXCLUDE = new ExcludeMode("EXCLUDE");
+			EXCLUDE_BELOW = new ExcludeBelowMode("EXCLUDE_BELOW", true);
+			EXCLUDE_ABOVE = new ExcludeAboveMode("EXCLUDE_ABOVE", true);
 			PRIVATE_VALUES = new ModifyMode[]{INCLUDE, INCLUDE_BELOW, INCLUDE_ABOVE, EXCLUDE, EXCLUDE_BELOW, EXCLUDE_ABOVE};
 			VALUES = new System.Collections.ArrayList(PRIVATE_VALUES);
 			INCLNEGS = new System.Collections.Hashtable();
@@ -114,9 +114,9 @@ namespace no.fast.ds.search
 			INCLNEGS.Add(EXCLUDE_BELOW, INCLUDE_BELOW);
 		}
 		
-		protected class ModifyMode0:ModifyMode
+		protected class IncludeMode:ModifyMode
 		{
-			public ModifyMode0(System.String Param1):base(Param1)
+			public IncludeMode(System.String name):base(name)
 			{
 			}
 			
@@ -131,22 +131,9 @@ namespace no.fast.ds.search
 			}
 		}
 		
-		protected class ModifyMode1:ModifyMode
+		protected class IncludeBelowMode:ModifyMode
 		{
-			private ModifyMode enclosingInstance;
-			private void  InitBlock(ModifyMode enclosingInstance)
-			{
-				this.enclosingInstance = enclosingInstance;
-			}
-			public ModifyMode Enclosing_Instance
-			{
-				get
-				{
-					return enclosingInstance;
-				}
-				
-			}
-			public ModifyMode1(System.String Param1, bool Param2):base(Param1, Param2)
+			public IncludeBelowMode(System.String name, bool range):base(name, range)
 			{
 			}
 			
@@ -163,9 +150,9 @@ namespace no.fast.ds.search
 			}
 		}
 		
-		protected class ModifyMode2:ModifyMode
+		protected class IncludeAboveMode:ModifyMode
 		{
-			public ModifyMode2(System.String Param1, bool Param2):base(Param1, Param2)
+			public IncludeAboveMode(System.String name, bool range):base(name, range)
 			{
 			}
 			
@@ -182,9 +169,9 @@ namespace no.fast.ds.search
 			}
 		}
 		
-		protected class ModifyMode3:ModifyMode
+		protected class ExcludeMode:ModifyMode
 		{
-			public ModifyMode3(System.String Param1):base(Param1)
+			public ExcludeMode(System.String name):base(name)
 			{
 			}
 			
@@ -199,9 +186,9 @@ namespace no.fast.ds.search
 			}
 		}
 		
-		protected class ModifyMode4:ModifyMode
+		protected class ExcludeBelowMode:ModifyMode
 		{
-			public ModifyMode4(System.String Param1, bool Param2):base(Param1, Param2)
+			public ExcludeBelowMode(System.String name, bool range):base(name, range)
 			{
 			}
 			
@@ -216,9 +203,9 @@ namespace no.fast.ds.search
 			}
 		}
 		
-		protected class ModifyMode5:ModifyMode
+		protected class ExcludeAboveMode:ModifyMode
 		{
-			public ModifyMode5(System.String Param1, bool Param2):base(Param1, Param2)
+			public ExcludeAboveMode(System.String name, bool range):base(name, range)
 			{
 			}
 			
