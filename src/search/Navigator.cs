@@ -525,7 +525,7 @@ namespace no.fast.ds.search
 		/// <summary>
 		/// Enumerates the names of the points and not the points themselves.
 		/// </summary>
-		public class AnonymousClassIterator:System.Collections.IEnumerator
+		public class PointNameIterator:System.Collections.IEnumerator
 		{
 			virtual public System.Object Current
 			{
@@ -546,7 +546,7 @@ namespace no.fast.ds.search
 			}
 			private System.Collections.IEnumerator i;
 			
-			public AnonymousClassIterator(Navigator enclosingInstance)
+			public PointNameIterator(Navigator enclosingInstance)
 			{
 				InitBlock(enclosingInstance);
 			}
