@@ -122,7 +122,7 @@ namespace no.fast.ds.search {
         /// InitBlock runs here and again in the chained constructor. It only resets fields, so
         /// running it twice has no effect.
         /// </summary>
-        internal TextResultParser() : this("utf-8") => InitBlock();
+        internal TextResultParser() : this(Constants.DEFAULT_ENCODING) => InitBlock();
         internal TextResultParser(string encoding) {
             InitBlock();
             this.encoding = encoding;
@@ -141,7 +141,7 @@ namespace no.fast.ds.search {
         /// The encoding name "no encoding" lets StreamReader use its own default encoding. Any
         /// other name goes to Encoding.GetEncoding, which throws for unknown names.
         /// </summary>
-        public IQueryResult Parse(System.IO.Stream result) => ParseInternal(encoding == "no encoding" ? new System.IO.StreamReader(result) : new System.IO.StreamReader(result, System.Text.Encoding.GetEncoding(encoding)));
+        public IQueryResult Parse(System.IO.Stream result) => ParseInternal(encoding == Constants.NO_ENCODING ? new System.IO.StreamReader(result) : new System.IO.StreamReader(result, System.Text.Encoding.GetEncoding(encoding)));
         /// <summary>
         /// A SEP value is accepted only when it is one visible character after trimming. The
         /// untrimmed value is stored, so surrounding whitespace becomes part of the separator.
@@ -170,34 +170,34 @@ namespace no.fast.ds.search {
                 switch (currentLine.Type) {
                 // ReadDocument reads until a line whose type is not 1. That line is then
                 // dispatched on the next pass.
-                case 4:
+                case ResultLine.BEGIN_DOC_FIELD:
                     result.AddDocument(ReadDocument(reader));
                     break;
-                case 6:
+                case ResultLine.CLU_FIELD:
                     ReadCluField(result, reader);
                     break;
                 // A type 1 line seen here is a standalone info field such as a hit count or time.
                 // It is outside any document.
-                case 1:
+                case ResultLine.NORMAL_FIELD:
                     ReadInfoField(result, currentLine, reader);
                     currentLine = null;
                     break;
-                case 2:
+                case ResultLine.QTF_FIELD:
                     result.AddQueryTransformation(CreateQTF(reader));
                     break;
-                case 7:
+                case ResultLine.TGO_FIELD:
                     ReadNavField(result, reader);
                     break;
-                case 8:
+                case ResultLine.CAT_FIELD:
                     ReadCategories(result, currentLine);
                     currentLine = null;
                     break;
-                case 0:
+                case ResultLine.MTA_FIELD:
                     DoMeta();
                     currentLine = null;
                     break;
                 // Always throws, so a server error stops the whole parse.
-                case 9:
+                case ResultLine.QR_ERRCODE_FIELD:
                     ThrowQRServerError(reader);
                     break;
                 default:
@@ -206,7 +206,7 @@ namespace no.fast.ds.search {
                 }
                 // A type 3 line ends a cluster or navigator block and carries no data, so it is
                 // skipped.
-                if (currentLine == null || currentLine.Type == 3) currentLine = ReadLine(reader);
+                if (currentLine == null || currentLine.Type == ResultLine.SEP_FIELD) currentLine = ReadLine(reader);
             }
             return result;
         }
@@ -219,7 +219,7 @@ namespace no.fast.ds.search {
         private void ReadCluField(QueryResult result, System.IO.TextReader reader) {
             try {
                 System.Collections.Specialized.ListDictionary fields = new System.Collections.Specialized.ListDictionary();
-                while (currentLine.Type != 3) {
+                while (currentLine.Type != ResultLine.SEP_FIELD) {
                     if (currentLine.FieldName.Equals(SEP_TOKEN)) DoMeta();
                     fields.Add(currentLine.FieldName, currentLine.Value);
                     // The return value is ignored on purpose. ReadLine advances currentLine, which
@@ -294,7 +294,7 @@ namespace no.fast.ds.search {
         private void ReadNavField(QueryResult result, System.IO.TextReader reader) {
             try {
                 System.Collections.Specialized.HybridDictionary lines = new System.Collections.Specialized.HybridDictionary();
-                while (currentLine.Type != 3) {
+                while (currentLine.Type != ResultLine.SEP_FIELD) {
                     if (currentLine.FieldName.Equals(SEP_TOKEN)) DoMeta();
                     if (!currentLine.FieldName.Equals(NAV_ENT_TOKEN)) lines.Add(currentLine.FieldName, currentLine);
                     ReadLine(reader);
@@ -318,7 +318,7 @@ namespace no.fast.ds.search {
         /// A QTF ends at the first line that is not type 2, or at a NAM line, which begins the next
         /// transformation.
         /// </summary>
-        private bool EndOfQTF(ResultLine line) => line.Type != 2 || line.Type == 2 && line.FieldName.Equals(QTF_NAM_TOKEN);
+        private bool EndOfQTF(ResultLine line) => line.Type != ResultLine.QTF_FIELD || line.Type == ResultLine.QTF_FIELD && line.FieldName.Equals(QTF_NAM_TOKEN);
         private IQueryTransformation CreateQTF(System.IO.TextReader reader) {
             QueryTransformation transformation = new QueryTransformation();
             // When called from ParseInternal, currentLine is the NAM line that opened this
@@ -355,7 +355,7 @@ namespace no.fast.ds.search {
             }
             return transformation;
         }
-        private bool EndOfDocument(ResultLine line) => !(line.Type == 1);
+        private bool EndOfDocument(ResultLine line) => line.Type != ResultLine.NORMAL_FIELD;
         /// <summary>
         /// The opening line's value is the document's integer index. Every following type 1 line
         /// becomes a summary field of this document.
@@ -452,7 +452,7 @@ namespace no.fast.ds.search {
         /// gives "Unknown QRServer error Code: 12".
         /// </summary>
         private void ThrowQRServerError(System.IO.TextReader reader) {
-            int code = int.Parse(currentLine.Type == 9 ? currentLine.FieldName : currentLine.Value);
+            int code = int.Parse(currentLine.Type == ResultLine.QR_ERRCODE_FIELD ? currentLine.FieldName : currentLine.Value);
             string text = "Unknown QRServer error";
             ReadLine(reader);
             if (currentLine != null && currentLine.FieldName.Equals(QR_ERRTEXT_TOKEN)) text = currentLine.Value;
@@ -529,10 +529,10 @@ namespace no.fast.util {
         private string Property(string prop) => ps.getProperty(prop);
         private static string Now() {
             System.DateTime now = System.DateTime.Now;
-            // Subtracting the Unix epoch offset in ticks and dividing by 10000 gives milliseconds
-            // since the epoch. Taking that modulo 1000 gives the millisecond within the current
-            // second.
-            long millis = (now.Ticks - 621355968000000000L) / 10000L % 1000L;
+            // Subtracting the Unix epoch offset in ticks and dividing by the ticks per millisecond
+            // gives milliseconds since the epoch. Taking that modulo 1000 gives the millisecond
+            // within the current second.
+            long millis = (now.Ticks - 621355968000000000L) / System.TimeSpan.TicksPerMillisecond % 1000L;
             return now + "[" + millis + "]";
         }
         /// <summary>

@@ -477,7 +477,7 @@ namespace no.fast.ds.search
                             IQueryResult result = fastSearchEngine.Search(query);
                             DateTime tmpStop = DateTime.Now;
                             if (_usePerformanceCounters)
-                                _resultProcessingTime.RawValue = (tmpStop.Ticks - tmpStart.Ticks) / 10000;
+                                _resultProcessingTime.RawValue = (tmpStop.Ticks - tmpStart.Ticks) / TimeSpan.TicksPerMillisecond;
                             if (result != null)
                             {
                                 state.result = result;
@@ -610,7 +610,7 @@ namespace no.fast.ds.search
                         DateTime gcEnd = DateTime.Now;
                         // Elapsed milliseconds are added to a running total. Runs shorter than 1
                         // ms are not counted.
-                        long gcRuntime = (gcEnd.Ticks - gcBegin.Ticks) / 10000;
+                        long gcRuntime = (gcEnd.Ticks - gcBegin.Ticks) / TimeSpan.TicksPerMillisecond;
 
                         if (gcRuntime > 0 && _usePerformanceCounters)
                             _gcRunningTime.IncrementBy(gcRuntime);

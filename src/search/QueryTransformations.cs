@@ -17,7 +17,7 @@ namespace no.fast.ds.search
 		}
 
 		/// <summary>
-		/// Matches on the Action prefix, so any action starting with "Modified" is included.
+		/// Matches on the Action prefix, so any action starting with Constants.QT_MOD_ACTION is included.
 		/// </summary>
 		public virtual ICollection Modifications
 		{
@@ -27,7 +27,7 @@ namespace no.fast.ds.search
 				for (int i = 0; i < transformations.Count; i++)
 				{
 					IQueryTransformation qtf = (IQueryTransformation)transformations[i];
-					if (qtf.Action.StartsWith("Modified"))
+					if (qtf.Action.StartsWith(Constants.QT_MOD_ACTION))
 						ret.Add(qtf);
 				}
 				return ret;
@@ -42,7 +42,7 @@ namespace no.fast.ds.search
 				for (int i = 0; i < transformations.Count; i++)
 				{
 					IQueryTransformation qtf = (IQueryTransformation)transformations[i];
-					if (qtf.Action.StartsWith("Suggested"))
+					if (qtf.Action.StartsWith(Constants.QT_SUGG_ACTION))
 						ret.Add(qtf);
 				}
 				return ret;
@@ -60,7 +60,7 @@ namespace no.fast.ds.search
 				for (int i = transformations.Count - 1; i >= 0; i--)
 				{
 					qtf = (IQueryTransformation)transformations[i];
-					if (qtf.Action.StartsWith("Modified") && !qtf.Query.Equals(""))
+					if (qtf.Action.StartsWith(Constants.QT_MOD_ACTION) && !qtf.Query.Equals(""))
 						break;
 				}
 				return qtf == null ? null : qtf.Query;
@@ -105,7 +105,7 @@ namespace no.fast.ds.search
 
 		public virtual IQueryTransformation GetModification(string name)
 		{
-			return FindQTF(name, "Modified");
+			return FindQTF(name, Constants.QT_MOD_ACTION);
 		}
 
 		public virtual ICollection GetModifications(string name)
@@ -114,7 +114,7 @@ namespace no.fast.ds.search
 			for (int i = 0; i < transformations.Count; i++)
 			{
 				IQueryTransformation qtf = (IQueryTransformation)transformations[i];
-				if (qtf.Name.Equals(name) && qtf.Action.StartsWith("Modified"))
+				if (qtf.Name.Equals(name) && qtf.Action.StartsWith(Constants.QT_MOD_ACTION))
 					ret.Add(qtf);
 			}
 			return ret;
@@ -127,7 +127,7 @@ namespace no.fast.ds.search
 
 		public virtual IQueryTransformation GetSuggestion(string name)
 		{
-			return FindQTF(name, "Suggested");
+			return FindQTF(name, Constants.QT_SUGG_ACTION);
 		}
 
 		public virtual ICollection GetSuggestions(string name)
@@ -136,7 +136,7 @@ namespace no.fast.ds.search
 			for (int i = 0; i < transformations.Count; i++)
 			{
 				IQueryTransformation qtf = (IQueryTransformation)transformations[i];
-				if (qtf.Name.Equals(name) && qtf.Action.StartsWith("Suggested"))
+				if (qtf.Name.Equals(name) && qtf.Action.StartsWith(Constants.QT_SUGG_ACTION))
 					ret.Add(qtf);
 			}
 			return ret;

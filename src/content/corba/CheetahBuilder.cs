@@ -78,7 +78,7 @@ namespace no.fast.ds.content.corba
 			long lngTicks = DotNetDate.Ticks - tempDate.Ticks ;
 			// Divides 100 ns ticks by 10,000,000 to get whole seconds. The Kind of the input is
 			// ignored, so local times are not shifted to UTC.
-			lngTicks = lngTicks/10000000;
+			lngTicks = lngTicks/TimeSpan.TicksPerSecond;
 			return lngTicks;
 		}
 

@@ -178,7 +178,7 @@ namespace no.fast.ds.search.http
 			offsetPar = par;
 		  if (addHits && par.Name.Equals(BaseParameter.HITS.ToString()))
 			hitPar = par;
-		  if (resub && par.Name.Equals("resubmithits"))
+		  if (resub && par.Name.Equals(BaseParameter.RESUBMIT_HITS.ToString()))
 			origHits = par.IntValue;
 
 		  // With cluster members ignored, the overridehits parameter is left out of the request,
