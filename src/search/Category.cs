@@ -45,7 +45,7 @@ namespace no.fast.ds.search
 		int sep = src.IndexOf(separator);
 		if (sep < 0)
 		  throw new CategoryException("Category '" + src + "' malformed");
-		name = src.Substring(0, (sep) - (0));
+		name = src.Substring(0, sep);
 		if (name.Length == 0)
 		  throw new CategoryException("No name for category in '" + src + "'");
 		String cnt = src.Substring(sep + 1).Trim();

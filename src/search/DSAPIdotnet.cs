@@ -780,12 +780,12 @@ namespace no.fast.util {
                 return trimmed.Length == 0 ? null : trimmed;
             }
         }
-        public PropertiesSupport() : this((System.Configuration.AppSettingsReader)null) {
+        public PropertiesSupport() : this(null) {
         }
         public PropertiesSupport(System.Configuration.AppSettingsReader props) {
         }
         public System.Collections.IEnumerator propertyNames() => new PropertiesSupport.Iterator(this);
-        public string getProperty(string prop) => getProperty(prop, (string)null);
+        public string getProperty(string prop) => getProperty(prop, null);
         public string getProperty(string prop, string defaultValue) => getProperty(prop, defaultValue, false);
         public string getProperty(string prop, string defaultValue, bool @required) => getPropertyInternal(prop, defaultValue, @required);
         public string getRequiredProperty(string prop) => getProperty(prop, null, true);
@@ -834,7 +834,7 @@ namespace no.fast.util {
         public virtual string PropertyName {
             get => prop;
         }
-        public PropertyException(string message) : this((string)null, message) {
+        public PropertyException(string message) : this(null, message) {
         }
         public PropertyException(string prop, string message) : base(message) => this.prop = prop;
     }

@@ -115,8 +115,7 @@ namespace no.fast.ds.search
                 throw new IndexOutOfRangeException(this + " had no index " + index);
             }
 
-            int docNumber = index;
-            if (docSums[docNumber] == null)
+            if (docSums[index] == null)
             {
                 try
                 {
@@ -137,7 +136,7 @@ namespace no.fast.ds.search
                 }
             }
 
-            return docSums[docNumber];
+            return docSums[index];
         }
 
         internal virtual int Size()

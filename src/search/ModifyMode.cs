@@ -78,7 +78,7 @@ namespace no.fast.ds.search
 		private void  InitBlock()
 		{
 			VALUES = new System.Collections.ArrayList(PRIVATE_VALUES.Length);
-			for (System.Collections.IEnumerator i = new System.Collections.ArrayList(PRIVATE_VALUES).GetEnumerator(); i.MoveNext(); VALUES.Add(((ModifyMode) i.Current)))
+			for (System.Collections.IEnumerator i = new System.Collections.ArrayList(PRIVATE_VALUES).GetEnumerator(); i.MoveNext(); VALUES.Add(i.Current))
 				;
 			
 			ordinal = nextOrdinal++;
@@ -249,9 +249,9 @@ namespace no.fast.ds.search
 		{
 			// Strips the first and last characters, assumed to be the brackets, then splits at the
 			// first ';'. For "[10;20]" pos 0 gives "10" and pos 1 gives "20".
-			System.String range = val.Substring(1, (val.Length - 1) - 1);
+			System.String range = val.Substring(1, val.Length - 2);
 			int i = range.IndexOf(INTSEP);
-			return pos == 0?range.Substring(0, (i) - (0)):range.Substring(i + 1);
+			return pos == 0?range.Substring(0, i):range.Substring(i + 1);
 		}
 		
 		/// <summary> Is the provided string a range? </summary>
@@ -261,7 +261,7 @@ namespace no.fast.ds.search
 			System.String str = val.Trim();
 			// A range needs '[' first, ']' last and a ';' somewhere. An empty or all-blank value
 			// throws on str[0].
-			return str[0] == '[' && str[str.Length - 1] == ']' && !(str.IndexOf(INTSEP) == - 1);
+			return str[0] == '[' && str[str.Length - 1] == ']' && str.IndexOf(INTSEP) != -1;
 		}
 		
 		/// <summary> Returns a value term. </summary>

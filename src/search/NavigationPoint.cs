@@ -56,7 +56,7 @@ namespace no.fast.ds.search
 				// Computed on first use and cached; -1 means not yet computed. A document count of
 				// zero gives infinity or NaN.
 				if (docRatio < 0)
-					docRatio = (double) count / (double) navigator.Result.DocCount;
+					docRatio = (double) count / navigator.Result.DocCount;
 				return docRatio;
 			}
 			
@@ -105,8 +105,8 @@ namespace no.fast.ds.search
 			int split = interval?this.val.IndexOf(";"):-1;
 			if (interval && split == - 1)
 				throw new System.ArgumentException(this + " with range type " + navigator.Type + " got illegal value " + this.val + ", expected a range value ([<start>;<end>])");
-			lower = interval?val.Substring(1, (split) - (1)):null;
-			upper = interval?val.Substring(split + 1, (val.Length - 1) - (split + 1)):null;
+			lower = interval?val.Substring(1, split - 1):null;
+			upper = interval?val.Substring(split + 1, val.Length - split - 2):null;
 		}
 		
 		internal bool IsInterval()

@@ -153,17 +153,13 @@ namespace no.fast.ds.search
         /// </summary>
         static NavigatorType()
         {
-            {
-                {
-                    VALUEMAP.Add(INTEGER.name, INTEGER);
-                    VALUEMAP.Add(STRING.name, STRING);
-                    VALUEMAP.Add(VECTOR.name, VECTOR);
-                    VALUEMAP.Add(FIXEDPOINT.name, FIXEDPOINT);
-                    VALUEMAP.Add(DISCRETENUMERIC.name, DISCRETENUMERIC);
-                    VALUEMAP.Add(DOUBLE.name, DOUBLE);
-                    VALUEMAP.Add(DATETIME.name, DATETIME);
-                }
-            }
+            VALUEMAP.Add(INTEGER.name, INTEGER);
+            VALUEMAP.Add(STRING.name, STRING);
+            VALUEMAP.Add(VECTOR.name, VECTOR);
+            VALUEMAP.Add(FIXEDPOINT.name, FIXEDPOINT);
+            VALUEMAP.Add(DISCRETENUMERIC.name, DISCRETENUMERIC);
+            VALUEMAP.Add(DOUBLE.name, DOUBLE);
+            VALUEMAP.Add(DATETIME.name, DATETIME);
         }
     }
 }

@@ -557,7 +557,7 @@ namespace no.fast.ds.search
                             }
                         }
 
-                        if (doGarbageCollection == true && !_gcOngoing)
+                        if (doGarbageCollection && !_gcOngoing)
                         {
                             _gcOngoing = true;
                             // remove results older than the discard limit

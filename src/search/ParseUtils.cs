@@ -45,7 +45,7 @@ namespace no.fast.ds.search
         /// </returns>
         internal static System.String[] Split(System.String source)
         {
-            return Split(source, ((int) (- 1)), " ");
+            return Split(source, -1, " ");
         }
 
         /// <summary>Splits a character string into its different words using the supplied
@@ -61,7 +61,7 @@ namespace no.fast.ds.search
         /// </returns>
         internal static System.String[] Split(System.String source, System.String separator)
         {
-            return Split(source, ((int) (- 1)), separator);
+            return Split(source, -1, separator);
         }
 
         /// <summary>Splits a character string into its different words. The words are assumed
@@ -78,7 +78,7 @@ namespace no.fast.ds.search
         /// </returns>
         internal static System.String[] Split(System.String source, int max)
         {
-            return Split(source, ((int) max), " ");
+            return Split(source, max, " ");
         }
 
         /// <summary>Splits a character string into its different words using the supplied
@@ -134,7 +134,7 @@ namespace no.fast.ds.search
                             // An index of 0 means a separator at the front or two in a row, so no
                             // empty part is added.
                             if (index > 0)
-                                parts.Add(workString.Substring(0, (index) - (0)));
+                                parts.Add(workString.Substring(0, index));
                             workString = workString.Substring(index + separator.Length);
                         }
                         checkMore = index >= 0;
@@ -250,7 +250,7 @@ namespace no.fast.ds.search
         internal static System.String Type(System.String nid)
         {
             // This is the first character of the id. An empty string throws.
-            return nid.Substring(0, (1) - (0));
+            return nid.Substring(0, 1);
         }
 
         /// <summary>Returns the tag position of a FAST doc ID. The doc ID looks something

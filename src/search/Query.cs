@@ -124,7 +124,7 @@ namespace no.fast.ds.search
         }
 
 		/// <summary> Creates a <tt>Query</tt> with no <tt>SearchParameters</tt>.</summary>
-		public Query() : this((String) null, (ISearchParameters) null)
+		public Query() : this(null, null)
 		{
 		}
 		
@@ -134,7 +134,7 @@ namespace no.fast.ds.search
 		/// </summary>
 		/// <param name="expr">the initial query.
 		/// </param>
-		public Query(System.String expr) : this(expr, (ISearchParameters) null)
+		public Query(System.String expr) : this(expr, null)
 		{
 		}
 		
@@ -145,7 +145,7 @@ namespace no.fast.ds.search
 		/// </summary>
 		/// <param name="theParameters">the initial <tt>Parameters</tt>.
 		/// </param>
-		public Query(ISearchParameters theParameters) : this((String) null, theParameters)
+		public Query(ISearchParameters theParameters) : this(null, theParameters)
 		{
 		}
 		
@@ -179,7 +179,7 @@ namespace no.fast.ds.search
         /// </summary>
         /// <param name="original"></param>
         public Query(Query original)
-            : this((ISearchParameters) new SearchParameters(original.theParameters))
+            : this(new SearchParameters(original.theParameters))
         {
         }
 		

@@ -96,7 +96,7 @@ namespace no.fast.ds.search
 					bits[i] = line.Substring(s);
 					return bits;
 				}
-				bits[i] = line.Substring(s, indx - (s));
+				bits[i] = line.Substring(s, indx - s);
 				s = indx + 1;
 			}
 			bits[2] = line.Substring(s);

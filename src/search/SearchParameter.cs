@@ -108,7 +108,7 @@ namespace no.fast.ds.search
 			// When no name is given, the name comes from param.ToString(), which is also the
 			// lookup key used by BaseParameter.Get.
 			this.name = name == null ? param.ToString() : name;
-			this.param = (param == null) ? null : param;
+			this.param = param;
 			if (theValue == null)
 				throw new System.ArgumentException(this + " got null value");
 			this.theValue = theValue;

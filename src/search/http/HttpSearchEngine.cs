@@ -183,7 +183,7 @@ namespace no.fast.ds.search.http
 
 		  // With cluster members ignored, the overridehits parameter is left out of the request,
 		  // and so is hits on a resubmission that carries "resubmithits".
-		  if (par.Name.Equals(BaseParameter.CLU_OVERRIDEHITS.ToString()) && ignoreMembers != false
+		  if (par.Name.Equals(BaseParameter.CLU_OVERRIDEHITS.ToString()) && ignoreMembers
 			  || resub && par.Name.Equals(BaseParameter.HITS.ToString()) && parameters.HasParameter(BaseParameter.RESUBMIT_HITS))
 		  {
 			  //Do nothing
