@@ -147,16 +147,7 @@ namespace no.fast.ds.search.http
 		  reqUrl.Append(parameters.GetParameter(BaseParameter.RESULT_VIEW)
 			  .StringValue);
 		} catch (NoSuchParameterException e) {
-			  object[] arg = {
-				this,
-				" got ",
-				parameters,
-				" without ",
-				BaseParameter.RESULT_VIEW,
-				" parameter"
-			  };
-			  throw new SystemException(arg[0].ToString() + arg[1] + arg[2] + arg[3] + arg[4]
-				  + arg[5]);
+			  throw new SystemException(this + " got " + parameters + " without " + BaseParameter.RESULT_VIEW + " parameter");
 		}
 		reqUrl.Append('?');
 
@@ -257,98 +248,34 @@ namespace no.fast.ds.search.http
 		  res = parser.Parse(istream);
 		  response.Close();
 		} catch (System.UriFormatException e) {
-		  object[] arg = {
-			this,
-			" got malformed url ",
-			urlStr,
-			": ",
-			e.Message
-		  };
-		  throw new SearchEngineException(arg[0].ToString() + arg[1] + arg[2] + arg[3] + arg[4],
+		  throw new SearchEngineException(this + " got malformed url " + urlStr + ": " + e.Message,
 			  e);
 		} catch (ParseException e) {
-		  object[] arg = {
-			this,
-			" got parse failure ",
-			urlStr,
-			": ",
-			e.Message
-		  };
-		  throw new SearchEngineException(arg[0].ToString() + arg[1] + arg[2] + arg[3] + arg[4],
+		  throw new SearchEngineException(this + " got parse failure " + urlStr + ": " + e.Message,
 			  e);
 
 						} catch (WebException e) 
 						{
 								if (e.Status == WebExceptionStatus.Timeout)
 						{
-							  object[] arg = {
-								this,
-								" Timeout expired while executing search in ",
-								serverUrl,
-								" with full url ",
-								urlStr,
-								", got ",
-								e
-							  };
-							  throw new SearchEngineException(arg[0].ToString() + arg[1] + arg[2]
-								  + arg[3] + arg[4] + arg[5] + arg[6], ErrorType.TIMEOUT);
+							  throw new SearchEngineException(this + " Timeout expired while executing search in " + serverUrl + " with full url " + urlStr + ", got " + e, ErrorType.TIMEOUT);
 						}
 						else
 						{
-							  object[] arg = {
-								this,
-								" failed to connect to ",
-								serverUrl,
-								" with full url ",
-								urlStr,
-								", got ",
-								e
-							  };
-							  throw new SearchEngineException(arg[0].ToString() + arg[1] + arg[2]
-								  + arg[3] + arg[4] + arg[5] + arg[6], new ErrorType("System.Net.WebException", "A System.Net.WebException was thrown when searching. System.Net.WebExceptionStatus=" + e.Status));
+							  throw new SearchEngineException(this + " failed to connect to " + serverUrl + " with full url " + urlStr + ", got " + e, new ErrorType("System.Net.WebException", "A System.Net.WebException was thrown when searching. System.Net.WebExceptionStatus=" + e.Status));
 						}
 					} catch (IOException e) {
 						// The type is compared exactly, so subclasses of SocketException fall
 						// through to the generic branch.
 						if (e.InnerException != null && e.InnerException.GetType() == typeof(System.Net.Sockets.SocketException)) {
-							object[] arg = {
-								this,
-								" failed to connect to ",
-								serverUrl,
-								" with full url ",
-								urlStr,
-								", got ",
-								e
-							};
-							throw new SearchEngineException(arg[0].ToString() + arg[1] + arg[2]
-								+ arg[3] + arg[4] + arg[5] + arg[6], ErrorType.SOCKET_EXCEPTION);
+							throw new SearchEngineException(this + " failed to connect to " + serverUrl + " with full url " + urlStr + ", got " + e, ErrorType.SOCKET_EXCEPTION);
 						}
 						else
 						{
-							object[] arg = {
-								this,
-								" failed to connect to ",
-								serverUrl,
-								" with full url ",
-								urlStr,
-								", got ",
-								e.Message
-							};
-							throw new SearchEngineException(arg[0].ToString() + arg[1] + arg[2]
-								+ arg[3] + arg[4] + arg[5] + arg[6], e);
+							throw new SearchEngineException(this + " failed to connect to " + serverUrl + " with full url " + urlStr + ", got " + e.Message, e);
 						}
 		} catch (System.Exception e) {
-		  object[] arg = {
-			this,
-			" failed to connect to ",
-			serverUrl,
-			" with full url ",
-			urlStr,
-			", got ",
-			e.Message
-		  };
-		  throw new SearchEngineException(arg[0].ToString() + arg[1] + arg[2] + arg[3] + arg[4]
-			  + arg[5] + arg[6], e);
+		  throw new SearchEngineException(this + " failed to connect to " + serverUrl + " with full url " + urlStr + ", got " + e.Message, e);
 
 
 
@@ -359,15 +286,7 @@ namespace no.fast.ds.search.http
 			if (istream != null)
 			  istream.Close();
 		  } catch (System.IO.IOException e) {
-			System.IO.TextWriter Console_Error = System.Console.Error;
-			object[] arg = {
-			  this,
-			  " failed to close ",
-			  istream,
-			  " from ",
-			  url
-			};
-			Console_Error.WriteLine(arg[0].ToString() + arg[1] + arg[2] + arg[3] + arg[4]);
+			Console.Error.WriteLine(this + " failed to close " + istream + " from " + url);
 			SupportClass.WriteStackTrace(e, Console.Error);
 			Console.Error.WriteLine("Continuing ...");
 		  }
