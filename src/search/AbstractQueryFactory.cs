@@ -156,7 +156,7 @@ namespace no.fast.ds.search
 			// A null param is rejected with a message that names this factory and the value.
 			if (param == null)
             {
-				throw new System.NullReferenceException(System.Convert.ToString(this) + " could not create parameter with value " + val + " for null BaseParameter!");
+				throw new System.NullReferenceException(this + " could not create parameter with value " + val + " for null BaseParameter!");
 			}
 			return new SearchParameter(param, val);
 		}
@@ -170,7 +170,7 @@ namespace no.fast.ds.search
 		{
 			if (param == null)
             {
-				throw new System.NullReferenceException(System.Convert.ToString(this) + " could not create parameter with value " + val + " for null BaseParameter!");
+				throw new System.NullReferenceException(this + " could not create parameter with value " + val + " for null BaseParameter!");
 			}
 			return new SearchParameter(param, val);
 		}
@@ -184,7 +184,7 @@ namespace no.fast.ds.search
 		{
 			if (param == null)
             {
-				throw new System.NullReferenceException(System.Convert.ToString(this) + " could not create parameter with value " + val + " for null BaseParameter!");
+				throw new System.NullReferenceException(this + " could not create parameter with value " + val + " for null BaseParameter!");
 			}
 			return new SearchParameter(param, val);
 		}

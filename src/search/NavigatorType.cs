@@ -82,13 +82,13 @@ namespace no.fast.ds.search
 		{
 			get
 			{
-				ArrayList p_list = new ArrayList(PRIVATE_VALUES.Length);
-				IEnumerator p_enum = PRIVATE_VALUES.GetEnumerator();
-				while (p_enum.MoveNext())
+				ArrayList values = new ArrayList(PRIVATE_VALUES.Length);
+				IEnumerator iter = PRIVATE_VALUES.GetEnumerator();
+				while (iter.MoveNext())
 				{
-					p_list.Add(p_enum.Current);
+					values.Add(iter.Current);
 				}
-				return p_list;
+				return values;
 			}
 		}
 		

@@ -73,9 +73,9 @@ namespace no.fast.ds.content.corba
 			cheetahDoc.GetDocumentAttributes().Add(DocumentmessagesMessageFactory.CreateIntegerCollection(e.Name, e.Values));
 		}
 		
-		private long ConvertToTime_T(DateTime DotNetDate) {
-			DateTime tempDate = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-			long lngTicks = DotNetDate.Ticks - tempDate.Ticks ;
+		private long ConvertToTime_T(DateTime date) {
+			DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, 0);
+			long lngTicks = date.Ticks - epoch.Ticks ;
 			// Divides 100 ns ticks by 10,000,000 to get whole seconds. The Kind of the input is
 			// ignored, so local times are not shifted to UTC.
 			lngTicks = lngTicks/TimeSpan.TicksPerSecond;
