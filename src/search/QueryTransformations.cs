@@ -17,7 +17,7 @@ namespace no.fast.ds.search
 		}
 
 		/// <summary>
-		/// Matches on the Action prefix, so any action starting with Constants.QT_MOD_ACTION is included.
+		/// Matches on the Action prefix, so any action starting with "Modified" is included.
 		/// </summary>
 		public virtual ICollection Modifications
 		{
